@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Plain data holder pairing a monster id with a count.
+/// </summary>
+public class LootMonsterSprite
+{
+	public int monsterID;
+	
+	public int num;
+}
