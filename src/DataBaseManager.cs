@@ -6,9 +6,7 @@ using Mono.Data.Sqlite;
 using System.Data;
 using System.IO;
 using System.Collections.Generic;
-using cn.sharesdk.unity3d;
 using customExp_ns;
-using Renvoro;
 
 public class DataBaseManager
 {

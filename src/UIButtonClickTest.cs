@@ -1,5 +1,4 @@
 using UnityEngine;
-using WelsaRo;
 
 public class UIButtonClickTest : MonoBehaviour
 {
