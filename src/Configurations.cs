@@ -26,6 +26,13 @@ public class Configurations
         if (isInited)
             return;
         isInited = true;
+        Add(ConfigType.MonsterTable, new MonsterTable());
+        Add(ConfigType.AllyTowerTable, new AllyTowerTable());
+        Add(ConfigType.PotionTable, new PotionTable());
+        Add(ConfigType.BombTable, new BombTable());
+        Add(ConfigType.EnergyTable, new EnergyTable());
+        Add(ConfigType.DailyReward, new DailyRewardTable());
+        Add(ConfigType.LevelConfig, new LevelConfigTable());
     }
 
     private void Add(ConfigType type, TableBase table)

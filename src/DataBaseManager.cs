@@ -416,7 +416,7 @@ public class DataBaseManager
     public void SaveTrainAbility(TrainingAbility ability)
     {
         string sqlQuery = string.Format("INSERT OR REPLACE INTO {0} (abilityid, heroID, level, begaintime, iscomplated, isNotification, isUnlock, isFUTE) VALUES ('{1}', '{2}', '{3}', '{4}', '{5}', '{6}', '{7}', '{8}')",
-                                        trainAbility, ability.AbilityID, ability.heroID, ability.level, ability.StartTime, ability.isComplated ? 1 : 0, ability.isNotification, ability.isUnlock ? 1 : 0, ability.isNotification, ability.isUnlock ? 1 : 0, ability.isFUTE);
+                                        trainAbility, ability.AbilityID, ability.heroID, ability.level, ability.StartTime, ability.isComplated ? 1 : 0, ability.isNotification, ability.isUnlock ? 1 : 0, ability.isFUTE);
         db.ExecuteQuery(sqlQuery);
 
         sqlQuery = string.Format("SELECT * FROM {0} WHERE abilityid = '{1}' and heroID = '{2}'", trainAbility, ability.AbilityID, ability.heroID);
@@ -434,7 +434,7 @@ public class DataBaseManager
     public void TrainNewAbility(TrainingAbility ability )
     {
         string sqlQuery = string.Format("INSERT OR REPLACE INTO {0} (abilityid, heroID, level, begaintime, iscomplated, isNotification, isUnlock, isFUTE) VALUES ('{1}', '{2}', '{3}', '{4}', '{5}', '{6}', '{7}', '{8}')",
-                                        trainAbility, ability.AbilityID, ability.heroID, ability.level, ability.StartTime, ability.isComplated ? 1 : 0, ability.isNotification, ability.isUnlock ? 1 : 0, ability.isNotification, ability.isUnlock ? 1 : 0, ability.isFUTE);
+                                        trainAbility, ability.AbilityID, ability.heroID, ability.level, ability.StartTime, ability.isComplated ? 1 : 0, ability.isNotification, ability.isUnlock ? 1 : 0, ability.isFUTE);
         db.ExecuteQuery(sqlQuery);
 
         sqlQuery = string.Format("SELECT * FROM {0} WHERE abilityid = '{1}' and heroID = '{2}'", trainAbility, ability.AbilityID, ability.heroID);
@@ -699,7 +699,7 @@ public class DataBaseManager
     {
         if (!db.IsExistTable(TableFieldMaster))
         {
-            string creatSql = "CREATE TABLE TableFieldMaster (id INTEGER PRIMARY KEY AUTOINCREMENT, tableName string, fieldName string)";
+            string creatSql = "CREATE TABLE TableFieldMaster (id INTEGER PRIMARY KEY AUTOINCREMENT, tableName string, fieldName string, " + Const.SigFieldName + " string)";
             db.ExecuteQuery(creatSql);
             // A master table that was just created has no rows to patch, so the call falls through
             // to a full rewrite.
@@ -811,8 +811,9 @@ public class DataBaseManager
         return list;
     }
     /// <summary>
-    /// Recreates each changed table and reinserts its saved rows. A table that no longer exists or
-    /// has no dump is skipped. A table that is not in the config is dropped and not recreated.
+    /// Recreates each changed table and reinserts its saved rows, each signed in its new layout. A
+    /// table that no longer exists or has no dump is skipped. A table that is not in the config is
+    /// dropped and not recreated.
     /// </summary>
     private void restDBdatasAfterTableAlt(List<string> tableNameList, Dictionary<string, List<Dictionary<string, string>>> databaseTableDataSet)
     {
@@ -874,12 +875,18 @@ public class DataBaseManager
 
                 }
                 db.InsertInto(tableName, columnValues);
+                SqliteDataReader reader = db.ExecuteQuery("SELECT * FROM " + tableName + " WHERE rowid = last_insert_rowid()");
+                string sig = UserDataUpdater.instance.CalcSigString(reader, UUID.getUUID());
+                if (sig != null)
+                {
+                    db.ExecuteQuery("UPDATE " + tableName + " SET " + Const.SigFieldName + " = @0 WHERE rowid = last_insert_rowid()", sig);
+                }
             }
         }
     }
     /// <summary>
     /// Dumps every row of the changed tables as field-to-text maps, selecting only the columns
-    /// recorded for the old layout.
+    /// recorded for the old layout, and checks each row's signature.
     /// </summary>
     private Dictionary<string, List<Dictionary<string, string>>> readDBallDatas(Dictionary<string, List<string>> nowDbTableFields, List<string> altTableNameList)
     {
@@ -910,6 +917,11 @@ public class DataBaseManager
 
             while (readerw.Read())
             {
+                // Each old row is checked here, as it will be signed anew in the new layout.
+                if (!UserDataUpdater.instance.CheckRowSig(readerw, UUID.getUUID()))
+                {
+                    UserDataUpdater.instance.JumpToSigErrorScene(item.Key);
+                }
                 var lineitem = new Dictionary<string, string>();
                 foreach (var key in fields)
                 {
@@ -1280,11 +1292,11 @@ public class DataBaseManager
     public void LoadEnergyData()
     {
         EnergyTable table = Configurations.Instance.GetTabelByTabelType(ConfigType.EnergyTable) as EnergyTable;
-        string sqlQuery = "select * from " + table;
+        string sqlQuery = "select * from " + energyTable;
         SqliteDataReader reader = db.ExecuteQuery(sqlQuery);
         while (reader.Read())
         {
-            Debug.Log(string.Format("Check sig from table - {0}", table));
+            Debug.Log(string.Format("Check sig from table - {0}", energyTable));
             if (!UserDataUpdater.instance.CheckRowSig(reader, UUID.getUUID()))
             {
                 UserDataUpdater.instance.JumpToSigErrorScene(energyTable);
@@ -1494,6 +1506,7 @@ public class DataBaseManager
             }
             PlayerLevelData levelData = new PlayerLevelData();
             levelData.levelID = reader.GetInt32(0);
+            levelData.levelModel = (LevelModelType)reader.GetInt32(1);
             levelData.star = reader.GetInt32(2);
             levelData.score = reader.GetInt32(3);
             levelData.shareState = reader.GetInt32(4);

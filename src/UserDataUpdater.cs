@@ -31,10 +31,15 @@ public class UserDataUpdater
     private Dictionary<string, string> tableMD5Dic;
 
     /// <summary>
-    /// The signature of the row the reader is on: every column but the signature one, in order,
-    /// with the install id.
+    /// Reads the reader's next row and gives its signature: every column but the signature one, in
+    /// order, with the install id. Null when there is no row.
     /// </summary>
     public string CalcSigString(SqliteDataReader reader, string uuid)
+    {
+        return reader.Read() ? RowSig(reader, uuid) : null;
+    }
+
+    private string RowSig(SqliteDataReader reader, string uuid)
     {
         StringBuilder content = new StringBuilder();
         for (int i = 0; i < reader.FieldCount; i++)
@@ -54,7 +59,7 @@ public class UserDataUpdater
     {
         int sigIndex = reader.GetOrdinal(Const.SigFieldName);
         string sig = reader.IsDBNull(sigIndex) ? null : reader.GetValue(sigIndex).ToString();
-        return sig != null && sig == CalcSigString(reader, uuid);
+        return sig != null && sig == RowSig(reader, uuid);
     }
 
     public void JumpToSigErrorScene(string reason)
