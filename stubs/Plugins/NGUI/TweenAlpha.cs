@@ -22,14 +22,8 @@ public class TweenAlpha : UITweener
 		}
 	}
 
-	public float value
-	{
-		get { return cachedRect != null ? cachedRect.alpha : 1f; }
-		set { if (cachedRect != null) cachedRect.alpha = value; }
-	}
-
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		value = from + (to - from) * factor;
+		if (cachedRect != null) cachedRect.alpha = from + (to - from) * factor;
 	}
 }
