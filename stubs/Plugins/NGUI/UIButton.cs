@@ -6,8 +6,8 @@ using UnityEngine;
 /// <summary>A button: an enabled state and the list of callbacks run on a click.</summary>
 public class UIButton : MonoBehaviour
 {
-	/// <summary>The button whose onClick list is running, as in NGUI.</summary>
-	public static UIButton current;
+	/// <summary>A button's onClick list is running: a click sent from it does nothing, as in NGUI.</summary>
+	static bool sClicking;
 
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
@@ -22,9 +22,9 @@ public class UIButton : MonoBehaviour
 
 	void OnClick()
 	{
-		if (current != null || !isEnabled) return;
-		current = this;
+		if (sClicking || !isEnabled) return;
+		sClicking = true;
 		try { EventDelegate.Execute(onClick); }
-		finally { current = null; }
+		finally { sClicking = false; }
 	}
 }

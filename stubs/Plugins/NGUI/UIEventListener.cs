@@ -1,5 +1,5 @@
 // Stand-in for NGUI: replaces NGUI's UIEventListener, which forwards the events NGUI's camera
-// sends to an object (OnClick, OnPress) to delegates set by code.
+// sends to an object (OnClick, OnPress...) to delegates set by code.
 using UnityEngine;
 
 /// <summary>Event delegates attached to one object; Get adds it when missing.</summary>
