@@ -228,13 +228,15 @@ public class SaveDataTests : Scene
         Assert.True(SigError());
     }
 
-    [Fact]
-    public void ALayoutChangeKeepsTheOldRows()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ALayoutChangeKeepsTheOldRowsButNotAChangedOne(bool changed)
     {
         TempleData.Instance.AddResource(StoreType.Coin, 25, true);
         Restart();
+        if (changed) Outside("update playerResourcesTabel set resourceValue = 999 where resourceName = 'Coin'");
         string resources = Path.Combine(dataDir, "app", "Resources");
-        Directory.CreateDirectory(resources);
         string src = Path.Combine(Application.dataPath, "Resources");
         foreach (string file in Directory.GetFiles(src, "*", SearchOption.AllDirectories))
         {
@@ -243,14 +245,16 @@ public class SaveDataTests : Scene
             File.Copy(file, to);
         }
         string config = Path.Combine(resources, "dataTableconfig.json");
-        File.WriteAllText(config, File.ReadAllText(config).Replace("{\"key\": \"resourceValue\", \"value\": \"INTEGER\"}, ", "{\"key\": \"resourceValue\", \"value\": \"INTEGER\"}, {\"key\": \"bonus\", \"value\": \"INTEGER\"}, "));
+        string value = "{\"key\": \"resourceValue\", \"value\": \"INTEGER\"}, ";
+        File.WriteAllText(config, File.ReadAllText(config).Replace(value, value + "{\"key\": \"bonus\", \"value\": \"INTEGER\"}, "));
         string dataPath = Application.dataPath;
         Application.dataPath = Path.Combine(dataDir, "app");
         try
         {
-            Assert.Equal(25, TempleData.Instance.GetCoins());
+            TempleData.Instance.GetGems();
+            Assert.Equal(changed, SigError());
             Assert.Equal(0L, Outside("select bonus from playerResourcesTabel where resourceName = 'Coin'"));
-            Assert.False(SigError());
+            if (!changed) Assert.Equal(25, TempleData.Instance.GetCoins());
         }
         finally { Application.dataPath = dataPath; }
     }
