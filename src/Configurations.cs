@@ -26,6 +26,33 @@ public class Configurations
         if (isInited)
             return;
         isInited = true;
+
+        SymbolsTable symbolsTable = new SymbolsTable();
+        symbolsTable.LoadTable();
+        tableDic[ConfigType.Symbols] = symbolsTable;
+        StoreItemListTable storeItemListTable = new StoreItemListTable();
+        storeItemListTable.LoadTable();
+        tableDic[ConfigType.StoreItemListTable] = storeItemListTable;
+        SkillAndResourceTable skillAndResourceTable = new SkillAndResourceTable();
+        skillAndResourceTable.LoadTable();
+        tableDic[ConfigType.SkillAndResourceTable] = skillAndResourceTable;
+
+        Add(ConfigType.DrawKeyTable, new DrawKeyTable());
+        Add(ConfigType.LuckyDrawCostTable, new LuckyDrawCostTable());
+        Add(ConfigType.LuckyDrawTable, new LuckyDrawTable());
+        Add(ConfigType.GatchaTable, new GatchaTable());
+        Add(ConfigType.CardTable, new CardTable());
+        Add(ConfigType.CardAbilityTable, new CardAbilityTable());
+        Add(ConfigType.CardAndAbilityTable, new CardAndAbilityTable());
+        Add(ConfigType.HeroTable, new HeroTable());
+        Add(ConfigType.HeroEquipmentTable, new HeroEquipmentTable());
+        Add(ConfigType.NotificationContentTable, new NotificationContentTable());
+        Add(ConfigType.LevelUpMonsterTable, new LevelUpMonsterTable());
+        Add(ConfigType.LevelStrengthTable, new LevelStrengthTable());
+        Add(ConfigType.TipsTable, new TipsTable());
+        Add(ConfigType.TempleEnterTable, new TempleEnterTable());
+        Add(ConfigType.TempleItemTable, new TempleItemTable());
+        Add(ConfigType.UnitVisualListTable, new UnitVisualListTable());
     }
 
     private void Add(ConfigType type, TableBase table)

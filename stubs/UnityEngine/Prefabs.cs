@@ -23,13 +23,12 @@ namespace UnityEngine
             if (types.TryGetValue(name, out Type found)) return found;
             if (types.Count == 0 && Assembly.GetEntryAssembly() != null)
                 foreach (AssemblyName referenced in Assembly.GetEntryAssembly().GetReferencedAssemblies()) Assembly.Load(referenced);
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            // A full name anywhere first, so a nested type of a system assembly ("Tables") does not win.
+            var all = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a =>
             {
-                Type[] all;
-                try { all = a.GetTypes(); } catch (ReflectionTypeLoadException e) { all = e.Types.Where(t => t != null).ToArray(); }
-                found = all.FirstOrDefault(t => t.FullName == name) ?? all.FirstOrDefault(t => t.Name == name);
-                if (found != null) break;
-            }
+                try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
+            }).ToArray();
+            found = all.FirstOrDefault(t => t.FullName == name) ?? all.FirstOrDefault(t => t.Name == name);
             return types[name] = found;
         }
 

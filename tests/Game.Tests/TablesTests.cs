@@ -1,0 +1,109 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The text tables as the game reads them through Configurations.</summary>
+public class TablesTests : Scene
+{
+    static T Table<T>(ConfigType type) { return (T)Configurations.Instance.GetTabelByTabelType(type); }
+
+    [Fact]
+    public void TipsEntriesPagesSymbolsAndSkillResources()
+    {
+        string tip = TextLocalization.GetText(Table<TipsTable>(ConfigType.TipsTable).GetRandomTips());
+        Assert.Contains(tip, new[] { "Build allies near the road.", "Bombs hit every foe around them.", "Keys open the lucky draw." });
+
+        Assert.Equal("Allies", Table<TempleEnterTable>(ConfigType.TempleEnterTable).GetEnterByID(2).enterName);
+        var pages = Table<TempleItemTable>(ConfigType.TempleItemTable).GetItemsByEnter(1);
+        Assert.Equal(new[] { "HeroListPage", "HeroSkillsPage" }, pages.Select(p => p.ProfabName));
+        Assert.Empty(Table<TempleItemTable>(ConfigType.TempleItemTable).GetItemsByEnter(9));
+
+        SymbolsTable symbols = Table<SymbolsTable>(ConfigType.Symbols);
+        Assert.Equal("Fire", symbols.GetSymbolsBySID(2).Title);
+        Assert.True(symbols.GetSymbolsBySID(2).isDisplay);
+        Assert.False(symbols.GetSymbolsBySID(5).isDisplay);
+        Assert.Null(symbols.GetSymbolsBySID(0));
+
+        SkillAndResourceTable skills = Table<SkillAndResourceTable>(ConfigType.SkillAndResourceTable);
+        Assert.Equal("skill_build", skills.GetSkillAndResourceByCmdType(3).spriteName);
+        Assert.Null(skills.GetSkillAndResourceByCmdType(7));
+    }
+
+    [Fact]
+    public void MonsterLevelUpAndWaveStrength()
+    {
+        LevelUpMonster demon = Table<LevelUpMonsterTable>(ConfigType.LevelUpMonsterTable).allTableDic[103];
+        demon.Upgrade(3, 2);
+        // HP grows 40 a level times star^2: 400 + 40*4*2.
+        Assert.Equal(720f, demon.GetProperty(LevelUpProperty.PropertyType.HP).value);
+        Assert.Equal(37f, demon.GetProperty(LevelUpProperty.PropertyType.Attack).value);
+        Assert.Null(demon.GetProperty(LevelUpProperty.PropertyType.Range));
+        Assert.Equal(5, demon.basicCreateOrb);
+
+        LevelStrengthTable waves = Table<LevelStrengthTable>(ConfigType.LevelStrengthTable);
+        LevelStrengthData hard = waves.GetMonsterStreng(1, 2);
+        Assert.Equal(new[] { 6, 3, 40 }, new[] { hard.monsterLevel, hard.monsterStar, hard.bombStrength });
+        Assert.Null(waves.GetMonsterStreng(1, 3));
+        Assert.Null(waves.GetMonsterStreng(7, 0));
+    }
+
+    [Fact]
+    public void CardWithItsAbilitiesAndServiceUrls()
+    {
+        NetCard boss = Tables.Instance.GetNetCardByID(3);
+        Assert.Equal(CardType.Boss, boss.type);
+        Assert.Equal("card-battle-boss2", boss.spriteName);
+        Assert.Equal(new[] { AbilityType.Attack, AbilityType.Defense, AbilityType.Heal }, boss.abilityList.Select(a => a.type));
+        Assert.Equal(new[] { 3, 2, 1 }, boss.abilityList.Select(a => a.level));
+        Assert.Equal("card-monkey", Tables.Instance.GetNetCardByID(1).spriteName);
+        Assert.Null(Tables.Instance.GetNetCardByID(99));
+
+        Assert.Equal("http://127.0.0.1:8710/user/search?", Tables.Instance.GetServiceUrlFromTables(ServiceKind.SearchPlayer));
+    }
+
+    [Fact]
+    public void StoreItemsByTabDrawKeysAndCosts()
+    {
+        StoreItemListTable store = Table<StoreItemListTable>(ConfigType.StoreItemListTable);
+        Assert.Equal(new[] { 6, 7 }, store.GetTabItems(3).Select(i => i.positionID));
+        StoreItem gems = store.GetStoreItemByIAPID("com.monkeyking.gems330");
+        Assert.True(gems.isFirstIAPBonus);
+        Assert.Equal(330, gems.FirstIAPBonus);
+        Assert.Equal("330 Gems", TextLocalization.GetText(gems.itemName));
+        Assert.False(store.GetStoreItem(1).isFirstIAPBonus);
+
+        DrawKey gold = Table<DrawKeyTable>(ConfigType.DrawKeyTable).GetDrawKeyByID(2002);
+        Assert.Equal("Gold", gold.costType);
+        Assert.Equal(20, gold.costNum);
+        LuckyDrawCostTable costs = Table<LuckyDrawCostTable>(ConfigType.LuckyDrawCostTable);
+        Assert.Equal(10, costs.GetCostInfo(2001, 2).rewardNum);
+        Assert.Null(costs.GetCostInfo(2002, 2));
+    }
+
+    [Fact]
+    public void ATableChangedByAByteIsRefused()
+    {
+        string copy = Path.Combine(dataDir, "data");
+        foreach (string file in Directory.GetFiles(Path.Combine(Application.dataPath, "Resources", "TextTables")))
+        {
+            Directory.CreateDirectory(Path.Combine(copy, "Resources", "TextTables"));
+            File.Copy(file, Path.Combine(copy, "Resources", "TextTables", Path.GetFileName(file)));
+        }
+        string drawKeys = Path.Combine(copy, "Resources", "TextTables", "DrawKeyTable.txt");
+        File.WriteAllText(drawKeys, File.ReadAllText(drawKeys).Replace("500", "501"));
+        string original = Application.dataPath;
+        Application.dataPath = copy;
+        try
+        {
+            new LuckyDrawCostTable().LoadTable();
+            Engine.Frame();
+            Assert.Equal("", Application.loadedLevelName);
+            new DrawKeyTable().LoadTable();
+            Engine.Frame();
+            Assert.Equal(UserDataUpdater.SigErrorSceneName, Application.loadedLevelName);
+        }
+        finally { Application.dataPath = original; }
+    }
+}
