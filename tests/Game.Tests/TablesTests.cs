@@ -67,8 +67,8 @@ public class TablesTests : Scene
     public void StoreItemsByTabDrawKeysAndCosts()
     {
         StoreItemListTable store = Table<StoreItemListTable>(ConfigType.StoreItemListTable);
-        Assert.Equal(new[] { 6, 7 }, store.GetTabItems(3).Select(i => i.positionID));
-        StoreItem gems = store.GetStoreItemByIAPID("com.monkeyking.gems330");
+        Assert.Equal(new[] { 6, 7, 8 }, store.GetTabItems(3).Select(i => i.positionID));
+        StoreItem gems = store.GetStoreItemByIAPID("gems_330");
         Assert.True(gems.isFirstIAPBonus);
         Assert.Equal(330, gems.FirstIAPBonus);
         Assert.Equal("330 Gems", TextLocalization.GetText(gems.itemName));

@@ -1,6 +1,5 @@
-// Stand-in for the StoreKit plug-in's product (iOS in-app purchase): the price fields the store
-// table refreshes its rows from.
-/// <summary>An App Store product as StoreKit reports it.</summary>
+// Stand-in for the iOS StoreKit plug-in: a product's price as the App Store gives it. Nothing on this
+// machine sells through StoreKit, so no product is ever made.
 public class StoreKitProduct
 {
     public string price;
