@@ -34,7 +34,7 @@ public class TablesTests : Scene
     [Fact]
     public void MonsterLevelUpAndWaveStrength()
     {
-        LevelUpMonster demon = Table<LevelUpMonsterTable>(ConfigType.LevelUpMonsterTable).allTableDic[103];
+        LevelUpMonster demon = Table<LevelUpMonsterTable>(ConfigType.LevelUpMonsterTable).allTableDic[301];
         demon.Upgrade(3, 2);
         // HP grows 40 a level times star^2: 400 + 40*4*2.
         Assert.Equal(720f, demon.GetProperty(LevelUpProperty.PropertyType.HP).value);
