@@ -64,6 +64,17 @@ public class TablesTests : Scene
     }
 
     [Fact]
+    public void NotificationTextsByType()
+    {
+        NotificationContentTable notifs = Table<NotificationContentTable>(ConfigType.NotificationContentTable);
+        Assert.Equal(new[] { 1, 2 }, notifs.getSubTypeListByType(2));
+        Assert.Equal(new[] { "Your keys are waiting for the lucky draw.", "Your allies miss you." },
+            notifs.getNotifContentListByTypeAndSubType(2, 2).Select(c => TextLocalization.GetText(c.textLocKey)));
+        Assert.Equal(3600, notifs.getNotifContentListByTypeAndSubType(4, 1).Single().second);
+        Assert.Empty(notifs.getSubTypeListByType(9));
+    }
+
+    [Fact]
     public void StoreItemsByTabDrawKeysAndCosts()
     {
         StoreItemListTable store = Table<StoreItemListTable>(ConfigType.StoreItemListTable);
