@@ -26,6 +26,13 @@ public class Configurations
         if (isInited)
             return;
         isInited = true;
+        Add(ConfigType.MonsterTable, new MonsterTable());
+        Add(ConfigType.AllyTowerTable, new AllyTowerTable());
+        Add(ConfigType.PotionTable, new PotionTable());
+        Add(ConfigType.BombTable, new BombTable());
+        Add(ConfigType.EnergyTable, new EnergyTable());
+        Add(ConfigType.DailyReward, new DailyRewardTable());
+        Add(ConfigType.LevelConfig, new LevelConfigTable());
 
         SymbolsTable symbolsTable = new SymbolsTable();
         symbolsTable.LoadTable();
@@ -53,6 +60,10 @@ public class Configurations
         Add(ConfigType.TempleEnterTable, new TempleEnterTable());
         Add(ConfigType.TempleItemTable, new TempleItemTable());
         Add(ConfigType.UnitVisualListTable, new UnitVisualListTable());
+        Add(ConfigType.LevelUpAllyTable, new LevelUpAllyTable());
+        TransformTable transformTable = new TransformTable();
+        transformTable.LoadTable();
+        tableDic[ConfigType.TransformTable] = transformTable;
     }
 
     private void Add(ConfigType type, TableBase table)

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -50,6 +51,44 @@ public class TablesTests : Scene
     }
 
     [Fact]
+    public void AllyLevelUpCostAndPropertiesByLevelAndStar()
+    {
+        LevelUpAlly ally = Table<LevelUpAllyTable>(ConfigType.LevelUpAllyTable).GetLevelUpAllyData(23601);
+        Assert.Equal(30, ally.curBuildCost);
+        ally.Upgrade(3, 2);
+        Assert.Equal(20, ally.curMaxLevel);
+        Assert.Equal(200f, ally.curLevelUpCost);
+        Assert.Equal(10f, ally.curStarUpCost);
+        // Attack grows 2 a level times the star: 20 + 2*2*2; the orbs: 20 + 10 for rarity 2, 2 for the level, 5 for the star.
+        Assert.Equal(28f, ally.GetProperty(LevelUpProperty.PropertyType.Attack).value);
+        Assert.Equal(37, ally.curBuildCost);
+        Assert.Null(ally.GetProperty(LevelUpProperty.PropertyType.HP));
+        Assert.Null(Table<LevelUpAllyTable>(ConfigType.LevelUpAllyTable).GetLevelUpAllyData(20100));
+    }
+
+    [Fact]
+    public void TransformsByIdAndMonsterAndBuyingOneIsSaved()
+    {
+        DataBaseManager.ToNULL();
+        typeof(TempleData).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        TransformTable transforms = Table<TransformTable>(ConfigType.TransformTable);
+        TransFormTemplate pig = transforms.GetTransformByID(2);
+        Assert.Equal("monster_102", pig.spriteName);
+        Assert.Equal("Fire", pig.Dmg_SlotA_Symbols.Title);
+        Assert.Null(pig.Dmg_SlotB_Symbols);
+        Assert.Same(transforms.GetTransformByID(3), transforms.GetTransformMonsterID(201));
+        Assert.True(transforms.GetDefaultTransform().isCompounded);
+        Assert.False(pig.isCompounded);
+
+        TempleData.Instance.LoadAllTransforms();
+        Assert.Equal(0, TempleData.Instance.selectedTransformID);
+        transforms.buyTransfrom(2);
+        Assert.True(pig.isCompounded);
+        TempleData.Instance.LoadAllTransforms();
+        Assert.Equal(2, TempleData.Instance.selectedTransformID);
+    }
+
+    [Fact]
     public void CardWithItsAbilitiesAndServiceUrls()
     {
         NetCard boss = Tables.Instance.GetNetCardByID(3);
@@ -67,10 +106,10 @@ public class TablesTests : Scene
     public void NotificationTextsByType()
     {
         NotificationContentTable notifs = Table<NotificationContentTable>(ConfigType.NotificationContentTable);
-        Assert.Equal(new[] { 1, 2 }, notifs.getSubTypeListByType(2));
+        Assert.Equal(new[] { 1, 2 }, notifs.getSubTypeListByType(Notification.NotifType_Reminder));
         Assert.Equal(new[] { "Your keys are waiting for the lucky draw.", "Your allies miss you." },
-            notifs.getNotifContentListByTypeAndSubType(2, 2).Select(c => TextLocalization.GetText(c.textLocKey)));
-        Assert.Equal(3600, notifs.getNotifContentListByTypeAndSubType(4, 1).Single().second);
+            notifs.getNotifContentListByTypeAndSubType(Notification.NotifType_Reminder, 2).Select(c => TextLocalization.GetText(c.textLocKey)));
+        Assert.Equal(3600, notifs.getNotifContentListByTypeAndSubType(Notification.NotifType_Skill, 1).Single().second);
         Assert.Empty(notifs.getSubTypeListByType(9));
     }
 
