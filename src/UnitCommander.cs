@@ -66,7 +66,7 @@ public class UnitCommander : MonoBehaviour {
 				CancelSelection();
 				Selection = clickedUnit;
 				// Unit ID 25 sets skiiActive, any other selection clears it.
-				if (Selection.ID == 25) {
+				if (Selection != null && Selection.ID == 25) {
 					skiiActive = true;
 				} else {
 					skiiActive = false;
@@ -94,8 +94,9 @@ public class UnitCommander : MonoBehaviour {
 					// Units in the swing, stunned or frozen state cannot cast; the callback gets
 					// false and the skill is dropped.
 					if (Selection.LogicState != "swing" && Selection.LogicState != "stunned" && Selection.LogicState != "frozen") {
-						if (Physics.Raycast(ray, out rayHitInfo, 10000f, pickLayers.value)) {
-							isoPos = UnitManager.FindUnitOfCollider(rayHitInfo.collider).Position;
+						Unit hitUnit = null;
+						if (Physics.Raycast(ray, out rayHitInfo, 10000f, pickLayers.value) && (hitUnit = UnitManager.FindUnitOfCollider(rayHitInfo.collider)) != null) {
+							isoPos = hitUnit.Position;
 							
 							Vector3 outPosVec3 = Vector3.zero;
 							// Starting at the tapped unit's position, the target moves 2.4 toward

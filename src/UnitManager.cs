@@ -26,9 +26,11 @@ public class UnitManager {
 
     public static void ApplyBuffTo(int buffID, int unitID, int instigator)
     {
-        // GetUnit returns null for an unknown ID, so AddBuff is then called on null.
+        // An unknown ID (a unit already gone) gets no buff.
         Unit target = GetUnit(unitID);
-        target.buffResolver.AddBuff(buffID, instigator);
+        if (target != null) {
+            target.buffResolver.AddBuff(buffID, instigator);
+        }
     }
 
     public static Unit GetUnit(int unitID) {

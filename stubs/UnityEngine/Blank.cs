@@ -50,10 +50,57 @@ namespace UnityEngine
     }
     public struct RaycastHit { public Collider collider { get; set; } public Vector3 point { get; set; } }
 
-    /// <summary>No physics is simulated: a ray hits nothing.</summary>
+    /// <summary>No physics is simulated; a ray is tested against the enabled sphere and box colliders of active
+    /// objects whose layer is in the mask (boxes axis-aligned), and the nearest hit is given.</summary>
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
+        {
+            hitInfo = new RaycastHit();
+            bool hit = false;
+            foreach (GameObject go in Engine.AllObjects())
+            {
+                if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
+                foreach (Collider c in go.GetComponents<Collider>())
+                {
+                    float d;
+                    if (!c.enabled || !Hit(ray, c, out d) || d > distance) continue;
+                    distance = d;
+                    hit = true;
+                    hitInfo = new RaycastHit { collider = c, point = ray.GetPoint(d) };
+                }
+            }
+            return hit;
+        }
+
+        static bool Hit(Ray ray, Collider c, out float d)
+        {
+            d = 0;
+            Vector3 s = c.transform.lossyScale;
+            if (c is SphereCollider sphere)
+            {
+                float r = sphere.radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
+                Vector3 oc = ray.origin - c.transform.position;
+                float b = Vector3.Dot(oc, ray.direction), disc = b * b - oc.sqrMagnitude + r * r;
+                if (disc < 0) return false;
+                d = -b - Mathf.Sqrt(disc);
+                if (d < 0) d = -b + Mathf.Sqrt(disc);
+                return d >= 0;
+            }
+            if (!(c is BoxCollider box)) return false;
+            Vector3 center = c.transform.position + Vector3.Scale(box.center, s), half = Vector3.Scale(box.size, s) * 0.5f;
+            float near = 0, far = float.MaxValue;
+            for (int i = 0; i < 3; i++)
+            {
+                float lo = center[i] - Mathf.Abs(half[i]), hi = center[i] + Mathf.Abs(half[i]);
+                if (Mathf.Abs(ray.direction[i]) < 1e-6f) { if (ray.origin[i] < lo || ray.origin[i] > hi) return false; continue; }
+                float t1 = (lo - ray.origin[i]) / ray.direction[i], t2 = (hi - ray.origin[i]) / ray.direction[i];
+                near = Mathf.Max(near, Mathf.Min(t1, t2));
+                far = Mathf.Min(far, Mathf.Max(t1, t2));
+            }
+            d = near;
+            return near <= far;
+        }
     }
 
     public class Camera : Behaviour
@@ -68,8 +115,9 @@ namespace UnityEngine
                 return mainCamera;
             }
         }
-        /// <summary>An orthographic camera looking along +z: the ray starts at the screen point.</summary>
-        public Ray ScreenPointToRay(Vector3 position) { return new Ray(new Vector3(position.x, position.y, -1000f), Vector3.forward); }
+        /// <summary>An orthographic camera looking along its forward (+z when unturned): the ray starts at the screen
+        /// point, one screen unit a world unit, 1000 units behind the camera's plane.</summary>
+        public Ray ScreenPointToRay(Vector3 position) { return new Ray(transform.TransformPoint(new Vector3(position.x, position.y, -1000f)), transform.forward); }
     }
 
     public static class Screen { public static int width = 960, height = 640; }

@@ -1,0 +1,5 @@
+/// <summary>
+/// A shot that flies in one direction.
+/// </summary>
+public class DirectionProj : Projectile {
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// A hero chosen on the map.
+/// </summary>
+public class Hero : AggresiveUnit {
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// A lotus on the field.
+/// </summary>
+public class Lotus : Unit {
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// A trap laid on the field.
+/// </summary>
+public class Trap : Unit {
+}
