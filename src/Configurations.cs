@@ -26,6 +26,9 @@ public class Configurations
         if (isInited)
             return;
         isInited = true;
+        Add(ConfigType.AllyTowerTable, new AllyTowerTable());
+        Add(ConfigType.HeroEquipmentTable, new HeroEquipmentTable());
+        Add(ConfigType.LevelUpAllyTable, new LevelUpAllyTable());
     }
 
     private void Add(ConfigType type, TableBase table)

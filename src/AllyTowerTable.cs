@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Ally towers by id (columns: towerID, monsterID, rarity).
+/// </summary>
+public class AllyTowerTable : TableBase
+{
+    private Dictionary<int, AllyTower> allTableDic = new Dictionary<int, AllyTower>();
+
+    public override void LoadTable()
+    {
+        tableName = "AllyTowerTable";
+        TextAsset asset = Resources.Load(Const.TextTableConfigPath + tableName, typeof(TextAsset)) as TextAsset;
+        string text = asset.text;
+        UserDataUpdater.instance.JumpTableMD5Error(tableName, text);
+        using (StringReader reader = new StringReader(text))
+        {
+            string line;
+            while ((line = reader.ReadLine()) != null)
+            {
+                if (line.StartsWith("//"))
+                    continue;
+                try
+                {
+                    string[] vals = line.Split(new string[] { "\t" }, StringSplitOptions.None);
+                    AllyTower tower = new AllyTower();
+                    tower.towerID = int.Parse(vals[0]);
+                    tower.monsterID = int.Parse(vals[1]);
+                    tower.Rarity = int.Parse(vals[2]);
+                    allTableDic.Add(tower.towerID, tower);
+                }
+                catch
+                {
+                    OutLog.Instance.LogError(tableName + " has exception line " + line);
+                }
+            }
+        }
+    }
+
+    /// <summary>Null for an id not in the table.</summary>
+    public AllyTower GetAllyTowerByID(int towerID)
+    {
+        AllyTower tower;
+        allTableDic.TryGetValue(towerID, out tower);
+        return tower;
+    }
+}
