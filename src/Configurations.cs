@@ -26,9 +26,15 @@ public class Configurations
         if (isInited)
             return;
         isInited = true;
+        Add(ConfigType.MonsterTable, new MonsterTable());
         Add(ConfigType.AllyTowerTable, new AllyTowerTable());
         Add(ConfigType.HeroEquipmentTable, new HeroEquipmentTable());
         Add(ConfigType.LevelUpAllyTable, new LevelUpAllyTable());
+        Add(ConfigType.PotionTable, new PotionTable());
+        Add(ConfigType.BombTable, new BombTable());
+        Add(ConfigType.EnergyTable, new EnergyTable());
+        Add(ConfigType.DailyReward, new DailyRewardTable());
+        Add(ConfigType.LevelConfig, new LevelConfigTable());
     }
 
     private void Add(ConfigType type, TableBase table)
