@@ -63,7 +63,7 @@ public class TablesTests : Scene
         Assert.Equal(28f, ally.GetProperty(LevelUpProperty.PropertyType.Attack).value);
         Assert.Equal(37, ally.curBuildCost);
         Assert.Null(ally.GetProperty(LevelUpProperty.PropertyType.HP));
-        Assert.Null(Table<LevelUpAllyTable>(ConfigType.LevelUpAllyTable).GetLevelUpAllyData(20100));
+        Assert.Null(Table<LevelUpAllyTable>(ConfigType.LevelUpAllyTable).GetLevelUpAllyData(99999));
     }
 
     [Fact]
