@@ -7,6 +7,7 @@ public class LevelController : MonoBehaviour {
     void Start()
     {
         Configurations.Instance.Initiliztion();
+        InitLevelLock();
     }
     
     // Update is called once per frame

@@ -248,6 +248,7 @@ public class WorldMapPopUp : MonoBehaviour
             InitStars(0);
         }
 
+        playButton.transform.collider.enabled = true;
         if (levelModel == LevelModelType.NormalMode0)                   //剧情模式
         {
             lockSprite.enabled = false;
