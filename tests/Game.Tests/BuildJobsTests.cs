@@ -12,7 +12,7 @@ public class BuildJobsTests : Scene
         Application.systemLanguage = SystemLanguage.Chinese;
         SwitchLanguage.Instance.SetLanguage();
         Assert.Equal("Chinese", Localization.language);
-        Assert.Equal("此关需要3个盟友。", TextLocalization.GetText("UI_Mode_Few_Ally_Desc_String", 3));
+        Assert.Equal("钥匙：1/2，不足，用宝石解锁？", TextLocalization.GetText("UI_Lack_Material_String", 1, 2));
 
         Application.systemLanguage = SystemLanguage.French;
         SwitchLanguage.Instance.SetLanguage();
