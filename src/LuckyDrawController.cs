@@ -310,7 +310,7 @@ public class LuckyDrawController : MonoBehaviour
                 {
                     // Not enough currency opens the store on the tab for the currency that was
                     // missing.
-                    StoreManager.Instance.ShowDialog(null, null, (rType != StoreType.Coin) ? StoreDialogMgr.StoreTabEnum.Survivor : StoreDialogMgr.StoreTabEnum.EasyCoin);
+                    StoreManager.Instance.ShowDialog(null, null, (rType != StoreType.Coin) ? StoreDialogMgr.StoreTabEnum.Gem : StoreDialogMgr.StoreTabEnum.Coin);
                 }
             }
         }
