@@ -25,7 +25,7 @@ public class WinLotusesCtrl : MonoBehaviour
     {
         // num above the array length is capped by the loop; zero or less reveals nothing but still
         // runs the callback.
-        for (int i = 0; i < lotuses.Length; i++)
+        for (int i = 0; i < lotusSprites.Length; i++)
         {
             if (i < num)
             {
