@@ -12,7 +12,7 @@ public class SaveDataTests : Scene
     public SaveDataTests() { Restart(); }
 
     /// <summary>What quitting and starting the game again drops: every singleton and cached table.</summary>
-    static void Restart()
+    internal static void Restart()
     {
         if (DataBaseManager.IsDBOpened) DataBaseManager.instance.CloseDB();
         DataBaseManager.ToNULL();
