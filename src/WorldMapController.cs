@@ -1,9 +1,8 @@
-using UnityEngine;
-
 /// <summary>
-/// The world map screen; selectLevelConfig is the level the player chose to play.
+/// The map screen. Smallest form for the battle part until the World map part lands: the level
+/// chosen on the map.
 /// </summary>
-public class WorldMapController : MonoBehaviour
+public class WorldMapController
 {
     public static LevelConfig selectLevelConfig;
 }
