@@ -9,21 +9,6 @@ using Xunit;
 /// <summary>The world map: level popup, section unlock, level lock, tutorial, cutscene, game status.</summary>
 public class WorldMapTests : Scene
 {
-    public WorldMapTests() { Restart(); }
-
-    /// <summary>A new start of the game: singletons and cached tables dropped.</summary>
-    static void Restart()
-    {
-        if (DataBaseManager.IsDBOpened) DataBaseManager.instance.CloseDB();
-        DataBaseManager.ToNULL();
-        foreach (Type t in new[] { typeof(TempleData), typeof(Configurations), typeof(UserDataUpdater) })
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-                if (f.FieldType == t) f.SetValue(null, null);
-        LevelConfigTable.unlockLevelsList.Clear();
-        LevelConfigTable.hasUnlockedSection = 0;
-        Engine.Reset();
-    }
-
     static T Find<T>(string name) where T : Component
     {
         return Engine.AllObjects().First(g => g.name == name && g.activeInHierarchy).GetComponent<T>();
