@@ -8,9 +8,19 @@
 //                                   receipt was for; 2 a receipt already used, 3 an order it never issued,
 //                                   4 a receipt for another order or product
 //   /iapconf/<version>/<cooperator> the products on sale for the cooperator
+// The friend calls (POST fields come as a form body):
+//   /user/register      udid, nickname: a player joins (a nickname belongs to one udid)
+//   /friend/invite      inviter_udid, nickname: an invitation to the player of that nickname
+//   /friend/invitations?udid=   every invitation to that player, result 0 while it waits, 1 accepted, -1 refused
+//   /friend/dispose     id, udid, result: the invitee answers a waiting invitation; 1 makes both friends
+//   /friend/list?udid=  the player's friends with their nickname, cards and gems
+//   /card/save          udid, cards: the player's cards
+//   /user/search?gem=   the players who hold that gem
+//   /user/gems          uuid, gem1..gem5: sets the player's gems
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -29,7 +39,14 @@ public class GameServer
     readonly Dictionary<string, string> sessions = new Dictionary<string, string>();
     readonly HashSet<string> orders = new HashSet<string>();
     readonly HashSet<string> paidOrders = new HashSet<string>();
+    readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+    readonly List<Invitation> invitations = new List<Invitation>();
+    readonly List<Friendship> friendships = new List<Friendship>();
     int next;
+
+    class Account { public string nickname; public string cards; public int[] gems = new int[5]; }
+    class Invitation { public int id; public string inviter_udid, invitee_udid, inviter_nickname, invitee_nickname; public int result; }
+    class Friendship { public int fid; public string udid, friend_udid, connected_time; }
 
     public GameServer(int port)
     {
@@ -57,6 +74,8 @@ public class GameServer
             {
                 string[] path = context.Request.Url.AbsolutePath.Trim('/').Split('/');
                 NameValueCollection q = HttpUtility.ParseQueryString(context.Request.Url.Query);
+                if (context.Request.HasEntityBody)
+                    using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) q.Add(HttpUtility.ParseQueryString(reader.ReadToEnd()));
                 lock (this) body = Answer(path, q);
                 if (body == null) { status = 404; body = "{\"error\":\"not found\"}"; }
             }
@@ -91,8 +110,98 @@ public class GameServer
                 if (path.Length < 3) return null;
                 if (path[2] == "5") return Json(new { google = new { product_id = Products, gold = Gems } });
                 return Json(new { product_id = Products, values = Gems });
+            case "user":
+                return path.Length < 2 ? null : Users(path[1], q);
+            case "friend":
+                return path.Length < 2 ? null : Friends(path[1], q);
+            case "card":
+                if (path.Length < 2 || path[1] != "save") return null;
+                Player(Require(q, "udid")).cards = Require(q, "cards");
+                return Json(new { udid = q["udid"], cards = q["cards"] });
         }
         return null;
+    }
+
+    string Users(string call, NameValueCollection q)
+    {
+        switch (call)
+        {
+            case "register":
+                string udid = Require(q, "udid"), nickname = Require(q, "nickname");
+                if (accounts.Any(a => a.Value.nickname == nickname && a.Key != udid)) throw new Exception("nickname taken: " + nickname);
+                if (!accounts.ContainsKey(udid)) accounts[udid] = new Account();
+                accounts[udid].nickname = nickname;
+                return Json(new { udid = udid, nickname = nickname });
+            case "search":
+                int gem = int.Parse(Require(q, "gem"));
+                if (gem < 1 || gem > 5) throw new Exception("no gem " + gem);
+                return Json(accounts.Where(a => a.Value.gems[gem - 1] > 0).Select(a => new { udid = a.Key, nickname = a.Value.nickname, gem = a.Value.gems[gem - 1] }));
+            case "gems":
+                Account player = Player(Require(q, "uuid"));
+                for (int i = 1; i <= 5; i++)
+                    if (q["gem" + i] != null) player.gems[i - 1] = int.Parse(q["gem" + i]);
+                return Json(Gemset(q["uuid"]));
+        }
+        return null;
+    }
+
+    string Friends(string call, NameValueCollection q)
+    {
+        switch (call)
+        {
+            case "invite":
+                string inviter = Require(q, "inviter_udid"), nickname = Require(q, "nickname");
+                Player(inviter);
+                string invitee = accounts.Where(a => a.Value.nickname == nickname).Select(a => a.Key).FirstOrDefault() ?? throw new Exception("no player " + nickname);
+                if (invitee == inviter) throw new Exception("one can't invite oneself");
+                if (friendships.Any(f => f.udid == inviter && f.friend_udid == invitee)) throw new Exception("already friends");
+                Invitation invitation = invitations.FirstOrDefault(i => i.inviter_udid == inviter && i.invitee_udid == invitee && i.result == 0);
+                if (invitation == null)
+                {
+                    invitation = new Invitation { id = ++next, inviter_udid = inviter, invitee_udid = invitee, inviter_nickname = accounts[inviter].nickname, invitee_nickname = nickname };
+                    invitations.Add(invitation);
+                }
+                return Json(invitation);
+            case "invitations":
+                string udid = Require(q, "udid");
+                return Json(invitations.Where(i => i.invitee_udid == udid));
+            case "dispose":
+                int id = int.Parse(Require(q, "id")), result = int.Parse(Require(q, "result"));
+                Invitation answered = invitations.FirstOrDefault(i => i.id == id && i.invitee_udid == Require(q, "udid")) ?? throw new Exception("no invitation " + id + " to " + q["udid"]);
+                if (answered.result != 0) throw new Exception("invitation " + id + " already answered");
+                if (result != 1 && result != -1) throw new Exception("result is 1 or -1");
+                answered.result = result;
+                if (result == 1)
+                {
+                    string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                    friendships.Add(new Friendship { fid = ++next, udid = answered.inviter_udid, friend_udid = answered.invitee_udid, connected_time = now });
+                    friendships.Add(new Friendship { fid = ++next, udid = answered.invitee_udid, friend_udid = answered.inviter_udid, connected_time = now });
+                }
+                return Json(answered);
+            case "list":
+                string owner = Require(q, "udid");
+                Player(owner);
+                return Json(friendships.Where(f => f.udid == owner).Select(f => new
+                {
+                    fid = f.fid, udid = f.udid, friend_udid = f.friend_udid, connected_time = f.connected_time,
+                    cards = (object)accounts[f.friend_udid].cards ?? new object[0],
+                    gems = Gemset(f.friend_udid),
+                    nickname = accounts[f.friend_udid].nickname
+                }));
+        }
+        return null;
+    }
+
+    /// <summary>A registered player, or an error for an unknown udid.</summary>
+    Account Player(string udid)
+    {
+        return accounts.TryGetValue(udid, out Account a) ? a : throw new Exception("no player " + udid);
+    }
+
+    object Gemset(string udid)
+    {
+        int[] g = accounts[udid].gems;
+        return new { udid = udid, gem1 = g[0], gem2 = g[1], gem3 = g[2], gem4 = g[3], gem5 = g[4] };
     }
 
     int CheckReceipt(NameValueCollection q)
@@ -113,7 +222,8 @@ public class GameServer
         return q[key] ?? throw new Exception("missing " + key);
     }
 
-    static string Json(object o) { return JsonSerializer.Serialize(o); }
+    static readonly JsonSerializerOptions fields = new JsonSerializerOptions { IncludeFields = true };
+    static string Json(object o) { return JsonSerializer.Serialize(o, fields); }
 
     static void Main(string[] args)
     {
