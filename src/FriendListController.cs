@@ -145,8 +145,7 @@ using LitJson;
             for(int i=0;i<jd.Count;++i)
             {
                 NetFriend friend=new NetFriend();
-                // Nickname is filled from friend_udid, the same value as uuid.
-                friend.nickname=""+jd[i]["friend_udid"];
+                friend.nickname=""+jd[i]["nickname"];
                 string fuuid=""+jd[i]["friend_udid"];
                 friend.uuid=fuuid;
                 

@@ -763,7 +763,7 @@ public class ServerManager : MonoBehaviour
 		}
 		
 		string url = tables.GetServiceUrlFromTables(ServiceKind.GetFriendList);
-		url = url +"udid="+uuid;
+		url = url +"?udid="+uuid;
 
 		WWW www = new WWW (url);
 

@@ -1,0 +1,8 @@
+/// <summary>
+/// The player's answer to a message.
+/// </summary>
+public enum MessageStatus
+{
+    OK,
+    REFUSE,
+}

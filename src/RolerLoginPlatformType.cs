@@ -1,0 +1,9 @@
+/// <summary>
+/// How the account signed in: as a guest (its own id), with Facebook, or with Game Center.
+/// </summary>
+public enum RolerLoginPlatformType
+{
+    Guest,
+    Facebook,
+    GameCenter,
+}
