@@ -7,7 +7,7 @@ using Xunit;
 /// <summary>The key draw (silver key 2001, gold key 2002) and the gem ballot, played on their prefabs.</summary>
 public class LuckyDrawTests : Scene
 {
-    public LuckyDrawTests() { SaveDataTests.Restart(); Input.acceleration = Vector3.zero; }
+    public LuckyDrawTests() { Input.acceleration = Vector3.zero; }
 
     static T Table<T>(ConfigType type) where T : class { return Configurations.Instance.GetTabelByTabelType(type) as T; }
     static PotionTable Potions { get { return Table<PotionTable>(ConfigType.PotionTable); } }
