@@ -126,8 +126,9 @@ public class ServerManager : MonoBehaviour
 						
 						Debug.Log ("ServerManager-------------ValidatingReceipts PreviousFailOrders-------------2");
 					}
-					//如果iap订单ID和order_id有订单号，但是receipt的信息没有    那么去重新补给iap的服务器   那么需要在GET的时候带上现有状态的session_id等四个参数
-					else if (previousFailOrders [failOrdersIndex] [0] == string.Empty &&
+					// A receipt saved with no order id (no pending order matched it) gets a new order id from the
+					// server, with the current session_id and server_id; the new row replaces it.
+					else if (previousFailOrders [failOrdersIndex] [0] != string.Empty &&
 					    previousFailOrders [failOrdersIndex] [1] != string.Empty &&
 					    previousFailOrders [failOrdersIndex] [2] == string.Empty &&
 					    previousFailOrders [failOrdersIndex] [3] != string.Empty) 
@@ -196,6 +197,7 @@ public class ServerManager : MonoBehaviour
 			TimeSpan ts = DateTime.UtcNow - new DateTime (1970, 1, 1, 0, 0, 0, 0);
 			string transactionDate = Convert.ToInt64 (ts.TotalSeconds).ToString ();
 			DataBaseManager.instance.UpdateOrder (transactionDate + "_" + createOrderToMsg.order_id, strs [1], createOrderToMsg.order_id,strs[2],null);
+			DataBaseManager.instance.DeleleOrder (strs [0]);
 			DataBaseManager.instance.CloseDB ();
 			Debug.Log ("ServerManager-------------Update OK-------------");
 		}
@@ -203,7 +205,7 @@ public class ServerManager : MonoBehaviour
 
 	public void ValidatingReceipts (string receipt, string order_id, string productIdentifier, string receipt_idx, bool isResupplyOrder = false)
 	{
-		string url = string.Format ("{0}?session_id={1}&server_id={2}&receipt_data={3}&order_id={4}&product_id={5}&receipt_idx={6}", Instance.initCenterServerToMsg.get_pay_call_url, Instance.initLoginSessionToMsg.session_id,Instance.initLoginSessionToMsg.server_id, Convert.ToBase64String(new UTF8Encoding ().GetBytes (receipt)), order_id,productIdentifier,receipt_idx);
+		string url = string.Format ("{0}?session_id={1}&server_id={2}&receipt_data={3}&order_id={4}&product_id={5}&receipt_idx={6}", Instance.initCenterServerToMsg.get_pay_call_url, Instance.initLoginSessionToMsg.session_id,Instance.initLoginSessionToMsg.server_id, Uri.EscapeDataString(Convert.ToBase64String(new UTF8Encoding ().GetBytes (receipt))), order_id,productIdentifier,receipt_idx);
 		Debug.Log("-------------ValidatingReceipts-----------order_id is:" + order_id);
 		requestServerState =true;
 		
@@ -215,6 +217,7 @@ public class ServerManager : MonoBehaviour
 		Debug.Log("ServerManager-----------ValidateOrderCallBack-----------text:" + text);
 
 		string[] strs = productIdentifierAndReceipt.ToString().Split (new string[]{";"}, StringSplitOptions.None);
+		requestServerState =false;
 
 		try
 		{
@@ -269,7 +272,6 @@ public class ServerManager : MonoBehaviour
 					}
 				}
 			}
-			requestServerState =false;
 		} else 
 		{
 			StoreBuyGems store = UnityEngine.Object.FindObjectOfType<StoreBuyGems> ();

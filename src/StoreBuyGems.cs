@@ -74,15 +74,28 @@ public class StoreBuyGems : MonoBehaviour {
         // The product and purchase lists are static, so a reopened shop reuses the last successful
         // query. In that case it skips the server and billing round trip.
         if (skusCache.Count > 0){
+            AddBillingHandlers();
             queryInventorySucceededEvent(purchasesCache, skusCache);
         }else{
             this.StartCoroutine("GetIAPConfFromServer");
         }
     }
 
+    private void AddBillingHandlers() {
+        GoogleIABManager.billingSupportedEvent += billingSupportedEvent;
+        GoogleIABManager.billingNotSupportedEvent += billingNotSupportedEvent;
+        GoogleIABManager.queryInventorySucceededEvent += queryInventorySucceededEvent;
+        GoogleIABManager.queryInventoryFailedEvent += queryInventoryFailedEvent;
+        GoogleIABManager.purchaseCompleteAwaitingVerificationEvent += purchaseCompleteAwaitingVerificationEvent;
+        GoogleIABManager.purchaseSucceededEvent += purchaseSucceededEvent;
+        GoogleIABManager.purchaseFailedEvent += purchaseFailedEvent;
+        GoogleIABManager.consumePurchaseSucceededEvent += consumePurchaseSucceededEvent;
+        GoogleIABManager.consumePurchaseFailedEvent += consumePurchaseFailedEvent;
+    }
+
     /// <summary>
     /// GoogleIABManager events are static and keep a reference to this instance. Every handler
-    /// added in RequestProducts must be removed here.
+    /// added in AddBillingHandlers must be removed here.
     /// </summary>
     void OnDestroy() {
         GoogleIABManager.billingSupportedEvent -= billingSupportedEvent;
@@ -166,15 +179,7 @@ public class StoreBuyGems : MonoBehaviour {
     /// </summary>
     public bool RequestProducts()
     {
-        GoogleIABManager.billingSupportedEvent += billingSupportedEvent;
-        GoogleIABManager.billingNotSupportedEvent += billingNotSupportedEvent;
-        GoogleIABManager.queryInventorySucceededEvent += queryInventorySucceededEvent;
-        GoogleIABManager.queryInventoryFailedEvent += queryInventoryFailedEvent;
-        GoogleIABManager.purchaseCompleteAwaitingVerificationEvent += purchaseCompleteAwaitingVerificationEvent;
-        GoogleIABManager.purchaseSucceededEvent += purchaseSucceededEvent;
-        GoogleIABManager.purchaseFailedEvent += purchaseFailedEvent;
-        GoogleIABManager.consumePurchaseSucceededEvent += consumePurchaseSucceededEvent;
-        GoogleIABManager.consumePurchaseFailedEvent += consumePurchaseFailedEvent;
+        AddBillingHandlers();
         Debug.Log("^^^^^^^^^^^^^^^^^^^^^^^^开始requestproducts请求^^^^^^^^^^^^^^^^^^^^^^^^^^");
 
         // 如果正在请求价格，则不再请求。 priceState 用来判断是否进入了请求价格状态

@@ -4,9 +4,9 @@
 //   /session?channel_id=&mac=       a new session
 //   /order?session_id=&server_id=   a new order id, for a live session
 //   /pay?session_id=&server_id=&receipt_data=&order_id=&product_id=&receipt_idx=
-//                                   the receipt check: ret 1 once for an order it issued and the product the
-//                                   receipt was for; 2 a receipt already used, 3 an order it never issued,
-//                                   4 a receipt for another order or product
+//                                   the receipt check: ret 1 once for an order it issued and a receipt for
+//                                   that product; 2 a receipt or order already paid, 3 an order it never
+//                                   issued, 4 a receipt for another product
 //   /iapconf/<version>/<cooperator> the products on sale for the cooperator
 // The friend calls (POST fields come as a form body):
 //   /user/register      udid, nickname: a player joins (a nickname belongs to one udid)
@@ -39,6 +39,7 @@ public class GameServer
     readonly Dictionary<string, string> sessions = new Dictionary<string, string>();
     readonly HashSet<string> orders = new HashSet<string>();
     readonly HashSet<string> paidOrders = new HashSet<string>();
+    readonly HashSet<string> paidReceipts = new HashSet<string>();
     readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
     readonly List<Invitation> invitations = new List<Invitation>();
     readonly List<Friendship> friendships = new List<Friendship>();
@@ -212,9 +213,11 @@ public class GameServer
         using (JsonDocument receipt = JsonDocument.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(Require(q, "receipt_data")))))
         {
             JsonElement r = receipt.RootElement;
-            if (r.GetProperty("developerPayload").GetString() != order || r.GetProperty("productId").GetString() != Require(q, "product_id")) return 4;
+            if (r.GetProperty("productId").GetString() != Require(q, "product_id")) return 4;
+            if (paidOrders.Contains(order) || !paidReceipts.Add(r.GetProperty("orderId").GetString())) return 2;
         }
-        return paidOrders.Add(order) ? 1 : 2;
+        paidOrders.Add(order);
+        return 1;
     }
 
     static string Require(NameValueCollection q, string key)

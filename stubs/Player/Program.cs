@@ -96,6 +96,7 @@ static class Program
     }
     static object Convert(string arg, Type type)
     {
+        if (arg == "null" && !type.IsValueType) return null;
         if (type == typeof(GameObject)) return Find(arg, false);
         if (typeof(Component).IsAssignableFrom(type)) return Find(arg, false).GetComponent(type);
         if (type.IsEnum) return Enum.Parse(type, arg);

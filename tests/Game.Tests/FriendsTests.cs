@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using LitJson;
 using UnityEngine;
@@ -20,12 +18,8 @@ public class FriendsTests : Scene, IDisposable
 
     public FriendsTests()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        server = new GameServer(port);
-        server.Start();
+        int port;
+        server = StartGameServer(out port);
         foreach (ServiceAdress sa in Tables.Instance.serviceAdressList)
             sa.serviceAdress = sa.serviceAdress.Replace(":8710/", ":" + port + "/");
         sm = ServerManager.Instance;

@@ -29,7 +29,21 @@ public abstract class Scene : IDisposable
                 if (f.FieldType == t) f.SetValue(null, null);
         LevelConfigTable.unlockLevelsList.Clear();
         LevelConfigTable.hasUnlockedSection = 0;
+        foreach (string cache in new[] { "skusCache", "purchasesCache" })
+            ((System.Collections.IList)typeof(StoreBuyGems).GetField(cache, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
         Engine.Reset();
+    }
+
+    /// <summary>The game server stand-in on a free port of this machine.</summary>
+    protected static GameServer StartGameServer(out int port)
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        var server = new GameServer(port);
+        server.Start();
+        return server;
     }
 
     /// <summary>What the host's "start" does: a scene root holding the script, its fields wired.</summary>
