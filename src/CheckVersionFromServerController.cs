@@ -23,7 +23,22 @@ public class CheckVersionFromServerController : MonoBehaviour
         EventDelegate.Add(confirmButton.onClick, ConfirmButtonOnClick);
         EventDelegate.Add(closeButton.onClick, CloseButtonOnClick);
 
-        ServerManager.Instance.InitCenterServer();
+        ServerManager.Instance.GET(string.Format(ServerManager.updateVersionUrl, GameVersionManager.Instance.gameVersion, ServerManager.cooperatorID), CheckVersionCallBack);
+    }
+
+    /// <summary>
+    /// The version check's answer picks the dialog; without an answer the game goes on to the
+    /// center server.
+    /// </summary>
+    private void CheckVersionCallBack(string status, string text)
+    {
+        if (status != null)
+        {
+            ServerManager.Instance.InitCenterServer();
+            return;
+        }
+        msg.to.CheckVersionToMsg answer = new DeJson.Deserializer().Deserialize<msg.to.CheckVersionToMsg>(text);
+        ShowDialog(answer.url, answer.title, answer.desc, answer.ret, answer.update_level);
     }
 
     /// <summary>

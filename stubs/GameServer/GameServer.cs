@@ -8,6 +8,9 @@
 //                                   receipt was for; 2 a receipt already used, 3 an order it never issued,
 //                                   4 a receipt for another order or product
 //   /iapconf/<version>/<cooperator> the products on sale for the cooperator
+//   /version/<version>/<cooperator> the version check: ret 4 in maintenance; 1 for a version older than the latest
+//                                   (update_level 1 when older than the oldest still allowed, else 0); 2 with a
+//                                   notice; 3 when all is well. Started with latest=, oldest=, notice=, maintenance
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -30,6 +33,10 @@ public class GameServer
     readonly HashSet<string> orders = new HashSet<string>();
     readonly HashSet<string> paidOrders = new HashSet<string>();
     int next;
+
+    /// <summary>The version check's state: the newest version, the oldest one still allowed, a notice, maintenance.</summary>
+    public string LatestVersion = "1.0.0", OldestVersion = "1.0.0", Notice;
+    public bool Maintenance;
 
     public GameServer(int port)
     {
@@ -91,8 +98,20 @@ public class GameServer
                 if (path.Length < 3) return null;
                 if (path[2] == "5") return Json(new { google = new { product_id = Products, gold = Gems } });
                 return Json(new { product_id = Products, values = Gems });
+            case "version":
+                return path.Length < 3 ? null : Json(CheckVersion(new Version(path[1]), path[2]));
         }
         return null;
+    }
+
+    object CheckVersion(Version version, string cooperator)
+    {
+        string url = root + "download/" + cooperator;
+        if (Maintenance) return new { url, title = "Maintenance", desc = "The server is down for maintenance.", ret = 4, update_level = 0 };
+        if (version < new Version(LatestVersion))
+            return new { url, title = "New version", desc = "Version " + LatestVersion + " is out.", ret = 1, update_level = version < new Version(OldestVersion) ? 1 : 0 };
+        if (Notice != null) return new { url, title = "Notice", desc = Notice, ret = 2, update_level = 0 };
+        return new { url, title = "", desc = "", ret = 3, update_level = 0 };
     }
 
     int CheckReceipt(NameValueCollection q)
@@ -119,6 +138,14 @@ public class GameServer
     {
         int port = args.Length > 0 ? int.Parse(args[0]) : 8710;
         var server = new GameServer(port);
+        foreach (string arg in args.Skip(1))
+        {
+            string[] kv = arg.Split('=', 2);
+            if (kv[0] == "latest") server.LatestVersion = kv[1];
+            else if (kv[0] == "oldest") server.OldestVersion = kv[1];
+            else if (kv[0] == "notice") server.Notice = kv[1];
+            else if (kv[0] == "maintenance") server.Maintenance = true;
+        }
         server.Start();
         Console.WriteLine("[GameServer] listening on http://127.0.0.1:" + port + "/ (Ctrl+C stops it)");
         Thread.Sleep(Timeout.Infinite);
