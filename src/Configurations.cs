@@ -28,6 +28,8 @@ public class Configurations
         isInited = true;
         Add(ConfigType.MonsterTable, new MonsterTable());
         Add(ConfigType.AllyTowerTable, new AllyTowerTable());
+        Add(ConfigType.HeroEquipmentTable, new HeroEquipmentTable());
+        Add(ConfigType.LevelUpAllyTable, new LevelUpAllyTable());
         Add(ConfigType.PotionTable, new PotionTable());
         Add(ConfigType.BombTable, new BombTable());
         Add(ConfigType.EnergyTable, new EnergyTable());
