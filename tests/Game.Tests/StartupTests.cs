@@ -29,6 +29,63 @@ public class StartupTests : Scene
         return ((GameObject)Object.Instantiate(Resources.Load(path))).GetComponent<T>();
     }
 
+    /// <summary>The version check's scene against the server stand-in, which knows the given versions.</summary>
+    CheckVersionFromServerController CheckVersion(GameServer server)
+    {
+        ServerManager.updateVersionUrl = "http://127.0.0.1:18710/version/{0}/{1}";
+        ServerManager.centerServerServerUrl = "http://127.0.0.1:18710/center/5";
+        ServerManager.cooperatorID = "5";
+        ServerManager.serverStatus = ServerStatus.Null;
+        GameVersionManager.Instance.InitGameVersion("1.0.0");
+        server.Start();
+        var check = StartPrefab<CheckVersionFromServerController>("Profabs/CheckVersion/CheckVersionFromServer");
+        Engine.Run(0.2f);
+        return check;
+    }
+
+    [Theory]
+    [InlineData("1.1.0", "1.0.0", null, false, "New version", "optionalCancelButton,optionalUpdateButton")]
+    [InlineData("1.1.0", "1.1.0", null, false, "New version", "compulsiveUpdateButton")]
+    [InlineData("1.0.0", "1.0.0", "Hello", false, "Notice", "confirmButton")]
+    [InlineData("1.0.0", "1.0.0", null, true, "Maintenance", "closeButton")]
+    [InlineData("1.0.0", "1.0.0", null, false, "", "")]
+    public void VersionCheckShowsTheDialogTheServerAsksFor(string latest, string oldest, string notice, bool maintenance, string title, string buttons)
+    {
+        var server = new GameServer(18710) { LatestVersion = latest, OldestVersion = oldest, Notice = notice, Maintenance = maintenance };
+        try
+        {
+            CheckVersionFromServerController check = CheckVersion(server);
+            var shown = new List<string>();
+            foreach (Transform child in check.dialog.transform)
+                if (child.gameObject.activeSelf && child.GetComponent<UIButton>() != null) shown.Add(child.name);
+
+            Assert.Equal(buttons, string.Join(",", shown));
+            Assert.Equal(buttons != "", check.dialog.activeSelf);
+            Assert.Equal(title, check.titleLabel.text);
+            Assert.Equal(maintenance ? ServerStatus.Maintenance : buttons == "" ? ServerStatus.Normal : ServerStatus.Null, ServerManager.serverStatus);
+        }
+        finally { server.Stop(); }
+    }
+
+    [Fact]
+    public void VersionCheckButtonsOpenTheUpdatePageOrGoOnToTheCenterServer()
+    {
+        var server = new GameServer(18710) { LatestVersion = "1.1.0" };
+        try
+        {
+            CheckVersionFromServerController check = CheckVersion(server);
+            check.optionalUpdateButton.gameObject.SendMessage("OnClick");
+            Assert.Equal("http://127.0.0.1:18710/download/5", Application.lastOpenedURL);
+            Assert.True(check.gameObject.activeSelf);
+
+            check.optionalCancelButton.gameObject.SendMessage("OnClick");
+            Engine.Run(0.2f);
+            Assert.False(check.gameObject.activeSelf);
+            Assert.Equal(ServerStatus.Normal, ServerManager.serverStatus);
+        }
+        finally { server.Stop(); }
+    }
+
     [Fact]
     public void SignatureErrorSceneSwitchesToItsNextSceneAfterItsDelay()
     {
