@@ -17,6 +17,9 @@
 //   /card/save          udid, cards: the player's cards
 //   /user/search?gem=   the players who hold that gem
 //   /user/gems          uuid, gem1..gem5: sets the player's gems
+//   /version/<version>/<cooperator> the version check: ret 4 in maintenance; 1 for a version older than the latest
+//                                   (update_level 1 when older than the oldest still allowed, else 0); 2 with a
+//                                   notice; 3 when all is well. Started with latest=, oldest=, notice=, maintenance
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -48,6 +51,9 @@ public class GameServer
     class Account { public string nickname; public string cards; public int[] gems = new int[5]; }
     class Invitation { public int id; public string inviter_udid, invitee_udid, inviter_nickname, invitee_nickname; public int result; }
     class Friendship { public int fid; public string udid, friend_udid, connected_time; }
+    /// <summary>The version check's state: the newest version, the oldest one still allowed, a notice, maintenance.</summary>
+    public string LatestVersion = "1.0.0", OldestVersion = "1.0.0", Notice;
+    public bool Maintenance;
 
     public GameServer(int port)
     {
@@ -119,6 +125,8 @@ public class GameServer
                 if (path.Length < 2 || path[1] != "save") return null;
                 Player(Require(q, "udid")).cards = Require(q, "cards");
                 return Json(new { udid = q["udid"], cards = q["cards"] });
+            case "version":
+                return path.Length < 3 ? null : Json(CheckVersion(new Version(path[1]), path[2]));
         }
         return null;
     }
@@ -205,6 +213,16 @@ public class GameServer
         return new { udid = udid, gem1 = g[0], gem2 = g[1], gem3 = g[2], gem4 = g[3], gem5 = g[4] };
     }
 
+    object CheckVersion(Version version, string cooperator)
+    {
+        string url = root + "download/" + cooperator;
+        if (Maintenance) return new { url, title = "Maintenance", desc = "The server is down for maintenance.", ret = 4, update_level = 0 };
+        if (version < new Version(LatestVersion))
+            return new { url, title = "New version", desc = "Version " + LatestVersion + " is out.", ret = 1, update_level = version < new Version(OldestVersion) ? 1 : 0 };
+        if (Notice != null) return new { url, title = "Notice", desc = Notice, ret = 2, update_level = 0 };
+        return new { url, title = "", desc = "", ret = 3, update_level = 0 };
+    }
+
     int CheckReceipt(NameValueCollection q)
     {
         if (!sessions.ContainsKey(Require(q, "session_id"))) throw new Exception("no such session");
@@ -232,6 +250,14 @@ public class GameServer
     {
         int port = args.Length > 0 ? int.Parse(args[0]) : 8710;
         var server = new GameServer(port);
+        foreach (string arg in args.Skip(1))
+        {
+            string[] kv = arg.Split('=', 2);
+            if (kv[0] == "latest") server.LatestVersion = kv[1];
+            else if (kv[0] == "oldest") server.OldestVersion = kv[1];
+            else if (kv[0] == "notice") server.Notice = kv[1];
+            else if (kv[0] == "maintenance") server.Maintenance = true;
+        }
         server.Start();
         Console.WriteLine("[GameServer] listening on http://127.0.0.1:" + port + "/ (Ctrl+C stops it)");
         Thread.Sleep(Timeout.Infinite);
