@@ -17,7 +17,7 @@ public class BuildJobsTests : Scene
         Application.systemLanguage = SystemLanguage.French;
         SwitchLanguage.Instance.SetLanguage();
         Assert.Equal("English", Localization.language);
-        Assert.Equal("Bought Gem x5.", TextLocalization.GetText("UI_Popup_Desc_Purchase_Sccessful_String", "Gem", 5));
+        Assert.Equal("Keys: 3/2. Enough to unlock.", TextLocalization.GetText("UI_Enough_Material_String", 3, 2));
     }
 
     [Fact]

@@ -29,6 +29,7 @@ public abstract class Scene : IDisposable
                 if (f.FieldType == t) f.SetValue(null, null);
         LevelConfigTable.unlockLevelsList.Clear();
         LevelConfigTable.hasUnlockedSection = 0;
+        GoogleIAB.PayForTests(false);
         foreach (string cache in new[] { "skusCache", "purchasesCache" })
             ((System.Collections.IList)typeof(StoreBuyGems).GetField(cache, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
         Engine.Reset();
