@@ -138,7 +138,7 @@ public class FyberManagerControl : MonoBehaviour {
 		// We start our plugin instance.
 		string token = sponsorPayPlugin.Start(appId,userId,securityToken);
 		
-		credentialsToken = (!string.IsNullOrEmpty(token)) ? credentialsToken : string.Empty;
+		credentialsToken = (!string.IsNullOrEmpty(token)) ? token : string.Empty;
         requestMBEOffers();
 	}
 	
@@ -172,7 +172,7 @@ public class FyberManagerControl : MonoBehaviour {
 	}
 
 	public void showVCSNotification(bool shownNotification) {
-		sponsorPayPlugin.ShowVCSNotifications(showNotification);	
+		sponsorPayPlugin.ShowVCSNotifications(shownNotification);	
 	}
 
 	public void reportActionCompletion(string actionId) {

@@ -41,7 +41,7 @@ public class ShowVideoControl : MonoBehaviour {
 			FyberManagerControl.Instance.sponsorPayPlugin.OnBrandEngageResultReceived -= OnMBEResultReceived;
 			//调用 FyberManagerControl 的方法
 			
-			FyberManagerControl.Instance.sponsorPayPlugin.OnSuccessfulCurrencyRequestReceived  += OnSuccessfulCurrencyRequestReceived;
+			FyberManagerControl.Instance.sponsorPayPlugin.OnSuccessfulCurrencyRequestReceived  -= OnSuccessfulCurrencyRequestReceived;
 		
 		
 		}
@@ -219,13 +219,14 @@ public class ShowVideoControl : MonoBehaviour {
 					PlayerPrefs.SetString("EnergylastTime",System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
 			}else if(showVideoGettype == ShowVideoGettype.GetGems)
 				{
-				if(PlayerPrefs.HasKey("ShowVideoGetGemsFrequency"))
+				if(PlayerPrefs.HasKey("ShowVideoGetGemsFrequency") && !timeDistance(12,0, "ShowVideoGetGemslastTime"))
 				{
 					
 					PlayerPrefs.SetInt("ShowVideoGetGemsFrequency",PlayerPrefs.GetInt("ShowVideoGetGemsFrequency")-1);
 				}else{
 					
 					PlayerPrefs.SetInt("ShowVideoGetGemsFrequency",2);
+					PlayerPrefs.SetString("ShowVideoGetGemslastTime", System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
 				}
 					isAddAdGem = true;
 					gameObject.transform.parent.GetComponent<WorldMapVideoGemsIconControl> ().StartFly ();
