@@ -1,6 +1,10 @@
 /// <summary>
-/// The kind of a card ability, as the card ability table gives it (a number).
+/// Kinds of card ability, as numbered in the card ability table.
 /// </summary>
 public enum AbilityType
 {
+    Attack,
+    Defense,
+    Heal,
+    Speed,
 }
