@@ -1,12 +1,29 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using SponsorPay;
 using UnityEngine;
 using Xunit;
 
 /// <summary>Ads and analytics: the offer wall, the rewarded videos, the analytics events.</summary>
 public class AdsTests : Scene
 {
+    /// <summary>A fresh start of the game on the test's data folder, its ads brought up as cooperator 2 does.</summary>
+    public AdsTests()
+    {
+        DataBaseManager.ToNULL();
+        foreach (Type t in new[] { typeof(TempleData), typeof(Configurations), typeof(EnergyManager) })
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                if (f.FieldType == t) f.SetValue(null, null);
+        ServerManager.cooperatorID = "2";
+        FyberManagerControl.Instance.InitFyber();
+        Engine.Frame();
+    }
+
+    /// <summary>What the player does on the network's own screen.</summary>
+    static SponsorPayPluginMonoBehaviour Network { get { return GameObject.Find("SponsorPayPlugin").GetComponent<SponsorPayPluginMonoBehaviour>(); } }
+
     static string[] Printed(string prefix, Action run)
     {
         TextWriter stdout = Console.Out;
@@ -15,6 +32,28 @@ public class AdsTests : Scene
         try { run(); }
         finally { Console.SetOut(stdout); }
         return log.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith(prefix)).ToArray();
+    }
+
+    [Fact]
+    public void OfferWallCoinsAreCreditedAsGemsOnce()
+    {
+        ShowOfferControl offer = Start<ShowOfferControl>();
+        Engine.Frame();
+        int gems = TempleData.Instance.GetGems();
+
+        offer.StartOfferWall();
+        Engine.Frame();
+        Network.CompleteOffer("2");
+        Network.CompleteOffer("2");
+        Network.CloseOfferWall();
+        Engine.Run(0.1f);
+        Assert.Equal(gems + 25, TempleData.Instance.GetGems());
+        Assert.True(offer.promptGetGemswindow.activeSelf);
+        Assert.Equal("25", offer.promptGetGemslabel.text);
+
+        FyberManagerControl.Instance.requestNewCoins();
+        Engine.Frame();
+        Assert.Equal(gems + 25, TempleData.Instance.GetGems());
     }
 
     [Fact]

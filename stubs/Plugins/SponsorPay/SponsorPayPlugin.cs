@@ -208,7 +208,7 @@ namespace SponsorPay
 
         public void RequestInterstitialAds(string credentialsToken, string placementId)
         {
-            if (Resolve(credentialsToken) == null) return;
+            if (Resolve(credentialsToken, message => { if (OnInterstitialRequestErrorReceived != null) OnInterstitialRequestErrorReceived(message); }) == null) return;
             host.Later(0, () =>
             {
                 interstitialReady = true;
