@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using SponsorPay;
 using UnityEngine;
 using Xunit;
@@ -12,10 +11,6 @@ public class AdsTests : Scene
     /// <summary>A fresh start of the game on the test's data folder, its ads brought up as cooperator 2 does.</summary>
     public AdsTests()
     {
-        DataBaseManager.ToNULL();
-        foreach (Type t in new[] { typeof(TempleData), typeof(Configurations), typeof(EnergyManager) })
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-                if (f.FieldType == t) f.SetValue(null, null);
         ServerManager.cooperatorID = "2";
         FyberManagerControl.Instance.InitFyber();
         Engine.Frame();

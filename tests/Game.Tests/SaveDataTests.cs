@@ -9,22 +9,6 @@ using Xunit;
 /// <summary>The saved game: the database made at start-up, save then load after a restart, tampering, layout changes.</summary>
 public class SaveDataTests : Scene
 {
-    public SaveDataTests() { Restart(); }
-
-    /// <summary>What quitting and starting the game again drops: every singleton and cached table.</summary>
-    static void Restart()
-    {
-        if (DataBaseManager.IsDBOpened) DataBaseManager.instance.CloseDB();
-        DataBaseManager.ToNULL();
-        FacebookManager.ToNULL();
-        foreach (Type t in new[] { typeof(TempleData), typeof(Configurations), typeof(EnergyManager), typeof(TrainingManager), typeof(UserDataUpdater) })
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-                if (f.FieldType == t) f.SetValue(null, null);
-        LevelConfigTable.unlockLevelsList.Clear();
-        LevelConfigTable.hasUnlockedSection = 0;
-        Engine.Reset();
-    }
-
     static T Table<T>(ConfigType type) where T : class { return Configurations.Instance.GetTabelByTabelType(type) as T; }
 
     string DbFile { get { return Path.Combine(dataDir, DataBaseManager.dbName); } }

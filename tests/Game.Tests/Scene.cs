@@ -1,12 +1,13 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 // The engine stand-in is one static world: tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each test starts on an empty scene with its own persistent data folder.</summary>
+/// <summary>Each test starts the game afresh: an empty scene, its own persistent data folder, no singletons.</summary>
 public abstract class Scene : IDisposable
 {
     protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
@@ -14,6 +15,20 @@ public abstract class Scene : IDisposable
     protected Scene()
     {
         Application.persistentDataPath = dataDir;
+        Restart();
+    }
+
+    /// <summary>What quitting and starting the game again drops: every singleton and cached table.</summary>
+    protected internal static void Restart()
+    {
+        if (DataBaseManager.IsDBOpened) DataBaseManager.instance.CloseDB();
+        DataBaseManager.ToNULL();
+        FacebookManager.ToNULL();
+        foreach (Type t in new[] { typeof(TempleData), typeof(Configurations), typeof(EnergyManager), typeof(TrainingManager), typeof(UserDataUpdater) })
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                if (f.FieldType == t) f.SetValue(null, null);
+        LevelConfigTable.unlockLevelsList.Clear();
+        LevelConfigTable.hasUnlockedSection = 0;
         Engine.Reset();
     }
 
