@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using SponsorPay;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 /// <summary>Ads and analytics: the offer wall, the rewarded videos, the analytics events.</summary>
@@ -11,6 +12,7 @@ public class AdsTests : Scene
     /// <summary>A fresh start of the game on the test's data folder, its ads brought up as cooperator 2 does.</summary>
     public AdsTests()
     {
+        TempleData.Instance.GetGems();
         ServerManager.cooperatorID = "2";
         FyberManagerControl.Instance.InitFyber();
         Engine.Frame();
@@ -49,6 +51,119 @@ public class AdsTests : Scene
         FyberManagerControl.Instance.requestNewCoins();
         Engine.Frame();
         Assert.Equal(gems + 25, TempleData.Instance.GetGems());
+    }
+
+    /// <summary>A video button of the given kind, under the given parent, after its Start.</summary>
+    static ShowVideoControl Video(ShowVideoControl.ShowVideoGettype type, Transform parent = null)
+    {
+        var video = new GameObject(type.ToString()).AddComponent<ShowVideoControl>();
+        video.showVideoGettype = type;
+        video.transform.parent = parent;
+        Engine.Frame();
+        return video;
+    }
+
+    /// <summary>Taps the button and plays the video through to its close.</summary>
+    static void Watch(ShowVideoControl video)
+    {
+        video.OnBtClick();
+        Engine.Run(15.2f);
+    }
+
+    static string HoursAgo(int hours) { return DateTime.Now.AddHours(-hours).ToString("yyyy-MM-dd HH:mm:ss"); }
+
+    [Fact]
+    public void RecoverTryVideoGivesOneEnergyWhenOutOfItThenWaitsTwelveHours()
+    {
+        EnergyManager.Instance.SetEnergy(1);
+        Assert.False(Video(ShowVideoControl.ShowVideoGettype.RecoverTry).gameObject.activeSelf);
+        EnergyManager.Instance.SetEnergy(0);
+        FyberManagerControl.Instance.mbeOffersStatus = false;
+        Assert.False(Video(ShowVideoControl.ShowVideoGettype.RecoverTry).gameObject.activeSelf);
+        FyberManagerControl.Instance.mbeOffersStatus = true;
+
+        ShowVideoControl video = Video(ShowVideoControl.ShowVideoGettype.RecoverTry);
+        Assert.True(video.gameObject.activeSelf);
+        Watch(video);
+        Assert.Equal(1, EnergyManager.Instance.GetEnergyOwn());
+        Assert.False(video.gameObject.activeSelf);
+        Assert.True(FyberManagerControl.Instance.mbeOffersStatus);
+
+        EnergyManager.Instance.SetEnergy(0);
+        Assert.False(Video(ShowVideoControl.ShowVideoGettype.RecoverTry).gameObject.activeSelf);
+        PlayerPrefs.SetString("EnergylastTime", HoursAgo(13));
+        Assert.True(Video(ShowVideoControl.ShowVideoGettype.RecoverTry).gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void GemsVideoCreditsTheNetworksGemsOnceAndShowsThreeTimesInTwelveHours()
+    {
+        Start<ShowOfferControl>();
+        var icon = Start<WorldMapVideoGemsIconControl>();
+        ShowVideoControl video = Video(ShowVideoControl.ShowVideoGettype.GetGems, icon.transform);
+        int gems = TempleData.Instance.GetGems();
+        for (int view = 1; view <= 3; view++)
+        {
+            Assert.True(video.gameObject.activeSelf);
+            video.OnBtClick();
+            Assert.Single(PopupLayer.Instance.modelViewList);
+            Engine.Run(15.2f);
+            Assert.Empty(PopupLayer.Instance.modelViewList);
+            Assert.Equal(gems + 5 * view, TempleData.Instance.GetGems());
+            Engine.Run(1.1f);
+        }
+        Assert.False(video.gameObject.activeSelf);
+        Assert.False(icon.flyGem.activeSelf);
+
+        Object.Destroy(video.gameObject);
+        PlayerPrefs.SetString("ShowVideoGetGemslastTime", HoursAgo(13));
+        video = Video(ShowVideoControl.ShowVideoGettype.GetGems, icon.transform);
+        Assert.True(video.gameObject.activeSelf);
+        Watch(video);
+        Assert.Equal(gems + 20, TempleData.Instance.GetGems());
+        Assert.Equal(2, PlayerPrefs.GetInt("ShowVideoGetGemsFrequency"));
+    }
+
+    [Fact]
+    public void CoinsVideoDoublesASpecialModesRewardOnceAnHour()
+    {
+        InitLevelInfo.levelModel = LevelModelType.NormalMode0;
+        Assert.False(Video(ShowVideoControl.ShowVideoGettype.GetCoins).gameObject.activeSelf);
+        InitLevelInfo.levelModel = LevelModelType.AllyMode;
+        var reward = Start<RewardViewController>();
+        reward.curRewardCoinsNum = 30;
+        GameObject panel = new GameObject("okPanel"), label = new GameObject("okLabel");
+        label.AddComponent<UILabel>();
+        label.transform.parent = panel.transform;
+        panel.SetActive(false);
+        ShowVideoControl video = Video(ShowVideoControl.ShowVideoGettype.GetCoins);
+        int coins = TempleData.Instance.GetCoins();
+
+        video.OnGetCoinsBtClick(reward.gameObject, label);
+        video.OnBtClick();
+        Watch(video);
+        Assert.Equal(coins + 30, TempleData.Instance.GetCoins());
+        Assert.True(panel.activeSelf);
+        Assert.Equal("30", label.GetComponent<UILabel>().text);
+        Assert.False(Video(ShowVideoControl.ShowVideoGettype.GetCoins).gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void FortuneVideoGivesASilverKeyAfterTheTutorialOnceAnHour()
+    {
+        Assert.False(Video(ShowVideoControl.ShowVideoGettype.GetFortune).gameObject.activeSelf);
+        TempleData.Instance.IsFTUE = false;
+        PotionTable potions = Configurations.Instance.GetTabelByTabelType(ConfigType.PotionTable) as PotionTable;
+        int keys = potions.GetPotionOwn(2001);
+        ShowVideoControl video = Video(ShowVideoControl.ShowVideoGettype.GetFortune);
+        Assert.True(video.gameObject.activeSelf);
+
+        Watch(video);
+        Assert.Equal(keys + 1, potions.GetPotionOwn(2001));
+        Assert.False(video.gameObject.activeSelf);
+        Assert.False(Video(ShowVideoControl.ShowVideoGettype.GetFortune).gameObject.activeSelf);
+        PlayerPrefs.SetString("FortunelastTime", HoursAgo(2));
+        Assert.True(Video(ShowVideoControl.ShowVideoGettype.GetFortune).gameObject.activeSelf);
     }
 
     [Fact]
