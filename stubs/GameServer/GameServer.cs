@@ -4,9 +4,9 @@
 //   /session?channel_id=&mac=       a new session
 //   /order?session_id=&server_id=   a new order id, for a live session
 //   /pay?session_id=&server_id=&receipt_data=&order_id=&product_id=&receipt_idx=
-//                                   the receipt check: ret 1 once for an order it issued and the product the
-//                                   receipt was for; 2 a receipt already used, 3 an order it never issued,
-//                                   4 a receipt for another order or product
+//                                   the receipt check: ret 1 once for an order it issued and a receipt for
+//                                   that product; 2 a receipt or order already paid, 3 an order it never
+//                                   issued, 4 a receipt for another product
 //   /iapconf/<version>/<cooperator> the products on sale for the cooperator
 // The friend calls (POST fields come as a form body):
 //   /user/register      udid, nickname: a player joins (a nickname belongs to one udid)
@@ -17,6 +17,9 @@
 //   /card/save          udid, cards: the player's cards
 //   /user/search?gem=   the players who hold that gem
 //   /user/gems          uuid, gem1..gem5: sets the player's gems
+//   /version/<version>/<cooperator> the version check: ret 4 in maintenance; 1 for a version older than the latest
+//                                   (update_level 1 when older than the oldest still allowed, else 0); 2 with a
+//                                   notice; 3 when all is well. Started with latest=, oldest=, notice=, maintenance
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -39,6 +42,7 @@ public class GameServer
     readonly Dictionary<string, string> sessions = new Dictionary<string, string>();
     readonly HashSet<string> orders = new HashSet<string>();
     readonly HashSet<string> paidOrders = new HashSet<string>();
+    readonly HashSet<string> paidReceipts = new HashSet<string>();
     readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
     readonly List<Invitation> invitations = new List<Invitation>();
     readonly List<Friendship> friendships = new List<Friendship>();
@@ -47,6 +51,9 @@ public class GameServer
     class Account { public string nickname; public string cards; public int[] gems = new int[5]; }
     class Invitation { public int id; public string inviter_udid, invitee_udid, inviter_nickname, invitee_nickname; public int result; }
     class Friendship { public int fid; public string udid, friend_udid, connected_time; }
+    /// <summary>The version check's state: the newest version, the oldest one still allowed, a notice, maintenance.</summary>
+    public string LatestVersion = "1.0.0", OldestVersion = "1.0.0", Notice;
+    public bool Maintenance;
 
     public GameServer(int port)
     {
@@ -118,6 +125,8 @@ public class GameServer
                 if (path.Length < 2 || path[1] != "save") return null;
                 Player(Require(q, "udid")).cards = Require(q, "cards");
                 return Json(new { udid = q["udid"], cards = q["cards"] });
+            case "version":
+                return path.Length < 3 ? null : Json(CheckVersion(new Version(path[1]), path[2]));
         }
         return null;
     }
@@ -204,6 +213,16 @@ public class GameServer
         return new { udid = udid, gem1 = g[0], gem2 = g[1], gem3 = g[2], gem4 = g[3], gem5 = g[4] };
     }
 
+    object CheckVersion(Version version, string cooperator)
+    {
+        string url = root + "download/" + cooperator;
+        if (Maintenance) return new { url, title = "Maintenance", desc = "The server is down for maintenance.", ret = 4, update_level = 0 };
+        if (version < new Version(LatestVersion))
+            return new { url, title = "New version", desc = "Version " + LatestVersion + " is out.", ret = 1, update_level = version < new Version(OldestVersion) ? 1 : 0 };
+        if (Notice != null) return new { url, title = "Notice", desc = Notice, ret = 2, update_level = 0 };
+        return new { url, title = "", desc = "", ret = 3, update_level = 0 };
+    }
+
     int CheckReceipt(NameValueCollection q)
     {
         if (!sessions.ContainsKey(Require(q, "session_id"))) throw new Exception("no such session");
@@ -212,9 +231,11 @@ public class GameServer
         using (JsonDocument receipt = JsonDocument.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(Require(q, "receipt_data")))))
         {
             JsonElement r = receipt.RootElement;
-            if (r.GetProperty("developerPayload").GetString() != order || r.GetProperty("productId").GetString() != Require(q, "product_id")) return 4;
+            if (r.GetProperty("productId").GetString() != Require(q, "product_id")) return 4;
+            if (paidOrders.Contains(order) || !paidReceipts.Add(r.GetProperty("orderId").GetString())) return 2;
         }
-        return paidOrders.Add(order) ? 1 : 2;
+        paidOrders.Add(order);
+        return 1;
     }
 
     static string Require(NameValueCollection q, string key)
@@ -229,6 +250,14 @@ public class GameServer
     {
         int port = args.Length > 0 ? int.Parse(args[0]) : 8710;
         var server = new GameServer(port);
+        foreach (string arg in args.Skip(1))
+        {
+            string[] kv = arg.Split('=', 2);
+            if (kv[0] == "latest") server.LatestVersion = kv[1];
+            else if (kv[0] == "oldest") server.OldestVersion = kv[1];
+            else if (kv[0] == "notice") server.Notice = kv[1];
+            else if (kv[0] == "maintenance") server.Maintenance = true;
+        }
         server.Start();
         Console.WriteLine("[GameServer] listening on http://127.0.0.1:" + port + "/ (Ctrl+C stops it)");
         Thread.Sleep(Timeout.Infinite);
