@@ -30,6 +30,8 @@ public abstract class Scene : IDisposable
         LevelConfigTable.unlockLevelsList.Clear();
         LevelConfigTable.hasUnlockedSection = 0;
         GoogleIAB.PayForTests(false);
+        Application.systemLanguage = SystemLanguage.English;
+        Localization.language = "English";
         foreach (string cache in new[] { "skusCache", "purchasesCache" })
             ((System.Collections.IList)typeof(StoreBuyGems).GetField(cache, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
         Engine.Reset();

@@ -29,6 +29,59 @@ public class StartupTests : Scene
         return ((GameObject)Object.Instantiate(Resources.Load(path))).GetComponent<T>();
     }
 
+    /// <summary>The shipped Configuration.txt with one line changed (a null line is dropped).</summary>
+    void WriteConfiguration(string line, string replacement)
+    {
+        string text = File.ReadAllText(Path.Combine(Application.dataPath, "StreamingAssets", "Configuration.txt"));
+        File.WriteAllText(Path.Combine(dataDir, "Configuration.txt"), text.Replace(line + "\n", replacement == null ? "" : replacement + "\n"));
+    }
+
+    /// <summary>Logo's start-up, with what it wrote on the console.</summary>
+    static string RunLogo()
+    {
+        return Console(() => { Start<Logo>(); Engine.Run(5.4f); Assert.Equal(0, Application.loadedLevel); Engine.Run(0.5f); });
+    }
+
+    [Theory]
+    [InlineData("2")]
+    [InlineData("5")]
+    [InlineData("7")]
+    public void LogoSetsUpTheGameForItsCooperatorThenLoadsLevel1(string cooperator)
+    {
+        WriteConfiguration("cooperator_id = 5", "cooperator_id = " + cooperator);
+        Application.systemLanguage = SystemLanguage.Chinese;
+        OutLog.mEnableLog = 0;
+        string log = RunLogo();
+
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal("http://127.0.0.1:8710/center/" + cooperator, ServerManager.centerServerServerUrl);
+        Assert.Equal("http://127.0.0.1:8710/iapconf/1.0.0/" + cooperator, ServerManager.getIAPConfUrl);
+        Assert.Equal("http://127.0.0.1:8710/version/{0}/{1}", ServerManager.updateVersionUrl);
+        Assert.Equal("1.0.0", GameVersionManager.Instance.gameVersion);
+        Assert.Equal(1, OutLog.mEnableLog);
+        Assert.Equal("Chinese", Localization.language);
+        Assert.Contains("[DataAnalysis Android] init app 1001 channel GooglePlay", log);
+        Assert.Equal(cooperator == "2", FyberManagerControl.Instance.sponsorPayPlugin != null);
+        Assert.Equal(cooperator == "5", log.Contains("[Adjust] start"));
+    }
+
+    [Fact]
+    public void StartUpStopsBeforeLevel1WithoutConfigurationOrWithAKeyMissing()
+    {
+        Assert.Contains("Load ini failed !", RunLogo());
+        Assert.Null(TempleData.Instance.configINI);
+        Engine.Run(1f);
+        Assert.Equal(0, Application.loadedLevel);
+
+        Engine.Reset();
+        WriteConfiguration("mLogType = 0", null);
+        string log = RunLogo();
+        Assert.Contains("ArgumentNullException", log);
+        Assert.Equal("http://127.0.0.1:8710/center/5", ServerManager.centerServerServerUrl);
+        Assert.DoesNotContain("[DataAnalysis", log);
+        Assert.Equal(0, Application.loadedLevel);
+    }
+
     /// <summary>The version check's scene against the server stand-in, which knows the given versions.</summary>
     CheckVersionFromServerController CheckVersion(GameServer server)
     {
