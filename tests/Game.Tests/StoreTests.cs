@@ -89,7 +89,7 @@ public class StoreTests : Scene, IDisposable
     }
 
     [Fact]
-    public void GemsBoughtWithMoneyAreCreditedOnceWithTheFirstPurchaseBonus()
+    public void GemsBoughtWithMoneyAreCreditedWithTheFirstPurchaseBonusOnceAndInAReopenedStore()
     {
         OpenGemStore();
         Assert.Equal("$4.99", Find("GemPage").GetComponent<StoreTabMgr>().csItemMgrs[1].label_CostNum.text);
@@ -102,7 +102,8 @@ public class StoreTests : Scene, IDisposable
         StoreManager.Instance.PurchaseItem(7);
         Engine.Run(0.3f);
         Assert.Equal(330 + 330, TempleData.Instance.GetGems());
-        Engine.Run(61f);
+        StoreManager.Instance.OnCloseButtonClick();
+        OpenStore(StoreDialogMgr.StoreTabEnum.Gem);
         StoreManager.Instance.PurchaseItem(7);
         Engine.Run(0.3f);
         Assert.Equal(660 + 330, TempleData.Instance.GetGems());
@@ -126,22 +127,23 @@ public class StoreTests : Scene, IDisposable
     }
 
     [Fact]
-    public void AReceiptLeftWithoutOrderIsRetriedOnTheWorldMapAfterANetworkError()
+    public void AGiftBagReceiptLeftWithoutOrderIsRetriedOnTheWorldMapAfterANetworkError()
     {
         OpenGemStore();
-        string receipt = "{\"packageName\":\"com.game\",\"orderId\":\"GPA.7\",\"productId\":\"gems_60\",\"developerPayload\":\"o0\"}";
+        PlayerPrefs.SetString("LimitedGiftBagJsonData", "{\"data\":[[{\"type\":2,\"id\":0,\"num\":100},{\"type\":3,\"id\":0,\"num\":5}]]}");
+        string receipt = "{\"packageName\":\"com.game\",\"orderId\":\"GPA.7\",\"productId\":\"gift_bag\",\"developerPayload\":\"o0\"}";
         DataBaseManager.instance.OpenDB();
-        DataBaseManager.instance.InsertOrder("1500000000", receipt, string.Empty, "gems_60");
+        DataBaseManager.instance.InsertOrder("1500000000", receipt, string.Empty, "gift_bag");
         DataBaseManager.instance.CloseDB();
         string pay = ServerManager.Instance.initCenterServerToMsg.get_pay_call_url;
         ServerManager.Instance.initCenterServerToMsg.get_pay_call_url = "http://127.0.0.1:1/pay";
 
         Application.LoadLevel("WorldMap");
-        Engine.Run(6f);
+        Engine.Run(37f);
         Assert.Equal(0, TempleData.Instance.GetGems());
         ServerManager.Instance.initCenterServerToMsg.get_pay_call_url = pay;
         Engine.Run(31f);
-        Assert.Equal(60 + 60, TempleData.Instance.GetGems());
+        Assert.Equal(new[] { 100, 5, 1 }, new[] { TempleData.Instance.GetCoins(), TempleData.Instance.GetGems(), PlayerPrefs.GetInt("HasLimitedGiftBagBought") });
         DataBaseManager.instance.OpenDB();
         Assert.Empty(DataBaseManager.instance.SelectAllOrders());
         DataBaseManager.instance.CloseDB();
