@@ -1,7 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
 
 /// <summary>
 /// Ally towers by id (columns: towerID, monsterID, rarity).
@@ -13,31 +10,14 @@ public class AllyTowerTable : TableBase
     public override void LoadTable()
     {
         tableName = "AllyTowerTable";
-        TextAsset asset = Resources.Load(Const.TextTableConfigPath + tableName, typeof(TextAsset)) as TextAsset;
-        string text = asset.text;
-        UserDataUpdater.instance.JumpTableMD5Error(tableName, text);
-        using (StringReader reader = new StringReader(text))
+        ReadRows(vals =>
         {
-            string line;
-            while ((line = reader.ReadLine()) != null)
-            {
-                if (line.StartsWith("//"))
-                    continue;
-                try
-                {
-                    string[] vals = line.Split(new string[] { "\t" }, StringSplitOptions.None);
-                    AllyTower tower = new AllyTower();
-                    tower.towerID = int.Parse(vals[0]);
-                    tower.monsterID = int.Parse(vals[1]);
-                    tower.Rarity = int.Parse(vals[2]);
-                    allTableDic.Add(tower.towerID, tower);
-                }
-                catch
-                {
-                    OutLog.Instance.LogError(tableName + " has exception line " + line);
-                }
-            }
-        }
+            AllyTower tower = new AllyTower();
+            tower.towerID = int.Parse(vals[0]);
+            tower.monsterID = int.Parse(vals[1]);
+            tower.Rarity = int.Parse(vals[2]);
+            allTableDic.Add(tower.towerID, tower);
+        });
     }
 
     /// <summary>Null for an id not in the table.</summary>

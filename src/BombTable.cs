@@ -1,7 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
 
 /// <summary>
 /// Bombs by id (columns: id, costGem, then the pray time in seconds for 1 to 5 friends). The
@@ -14,34 +11,17 @@ public class BombTable : TableBase
     public override void LoadTable()
     {
         tableName = "BombTable";
-        TextAsset asset = Resources.Load(Const.TextTableConfigPath + tableName, typeof(TextAsset)) as TextAsset;
-        string text = asset.text;
-        UserDataUpdater.instance.JumpTableMD5Error(tableName, text);
-        using (StringReader reader = new StringReader(text))
+        ReadRows(vals =>
         {
-            string line;
-            while ((line = reader.ReadLine()) != null)
+            Bomb bomb = new Bomb();
+            bomb.bombID = int.Parse(vals[0]);
+            bomb.costGem = int.Parse(vals[1]);
+            for (int i = 2; i < vals.Length; i++)
             {
-                if (line.StartsWith("//"))
-                    continue;
-                try
-                {
-                    string[] vals = line.Split(new string[] { "\t" }, StringSplitOptions.None);
-                    Bomb bomb = new Bomb();
-                    bomb.bombID = int.Parse(vals[0]);
-                    bomb.costGem = int.Parse(vals[1]);
-                    for (int i = 2; i < vals.Length; i++)
-                    {
-                        bomb.time_list.Add(int.Parse(vals[i]));
-                    }
-                    allTableDic.Add(bomb.bombID, bomb);
-                }
-                catch
-                {
-                    OutLog.Instance.LogError(tableName + " has exception line " + line);
-                }
+                bomb.time_list.Add(int.Parse(vals[i]));
             }
-        }
+            allTableDic.Add(bomb.bombID, bomb);
+        });
     }
 
     /// <summary>Null for an id not in the table.</summary>

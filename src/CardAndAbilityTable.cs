@@ -1,7 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
 
 public class CardAndAbilityTable : TableBase
 {
@@ -21,29 +18,13 @@ public class CardAndAbilityTable : TableBase
     public override void LoadTable()
     {
         this.tableName = "CardAndAbilityTable";
-        TextAsset asset = Resources.Load(Const.TextTableConfigPath + this.tableName, typeof(TextAsset)) as TextAsset;
-        UserDataUpdater.instance.JumpTableMD5Error(this.tableName, asset.text);
-        using (StringReader reader = new StringReader(asset.text))
+        ReadRows(vals =>
         {
-            string line;
-            while ((line = reader.ReadLine()) != null)
-            {
-                if (line.StartsWith("//"))
-                    continue;
-                try
-                {
-                    string[] vals = line.Split(new string[] { "\t" }, StringSplitOptions.None);
-                    CardAndAbility item = new CardAndAbility();
-                    item.cardID = int.Parse(vals[0]);
-                    item.abilityID = int.Parse(vals[1]);
-                    item.level = int.Parse(vals[2]);
-                    allTableList.Add(item);
-                }
-                catch
-                {
-                    OutLog.Instance.LogError(this.tableName + " has exception at line " + line);
-                }
-            }
-        }
+            CardAndAbility item = new CardAndAbility();
+            item.cardID = int.Parse(vals[0]);
+            item.abilityID = int.Parse(vals[1]);
+            item.level = int.Parse(vals[2]);
+            allTableList.Add(item);
+        }, line => " has exception at line " + line);
     }
 }

@@ -1,7 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
 
 /// <summary>
 /// The kinds of energy by id (column: id). What the player has left is saved in energyTable.
@@ -13,29 +10,12 @@ public class EnergyTable : TableBase
     public override void LoadTable()
     {
         tableName = "EnergyTable";
-        TextAsset asset = Resources.Load(Const.TextTableConfigPath + tableName, typeof(TextAsset)) as TextAsset;
-        string text = asset.text;
-        UserDataUpdater.instance.JumpTableMD5Error(tableName, text);
-        using (StringReader reader = new StringReader(text))
+        ReadRows(vals =>
         {
-            string line;
-            while ((line = reader.ReadLine()) != null)
-            {
-                if (line.StartsWith("//"))
-                    continue;
-                try
-                {
-                    string[] vals = line.Split(new string[] { "\t" }, StringSplitOptions.None);
-                    Energy energy = new Energy();
-                    energy.timestamp = string.Empty;
-                    allTableDic.Add(int.Parse(vals[0]), energy);
-                }
-                catch
-                {
-                    OutLog.Instance.LogError(tableName + " has exception line " + line);
-                }
-            }
-        }
+            Energy energy = new Energy();
+            energy.timestamp = string.Empty;
+            allTableDic.Add(int.Parse(vals[0]), energy);
+        });
     }
 
     /// <summary>Null for an id not in the table.</summary>

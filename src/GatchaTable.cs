@@ -1,7 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
 
 public class GatchaTable : TableBase
 {
@@ -29,35 +26,20 @@ public class GatchaTable : TableBase
     public override void LoadTable()
     {
         this.tableName = "GatchaTable";
-        TextAsset asset = Resources.Load(Const.TextTableConfigPath + this.tableName, typeof(TextAsset)) as TextAsset;
-        UserDataUpdater.instance.JumpTableMD5Error(this.tableName, asset.text);
-        using (StringReader reader = new StringReader(asset.text))
+        GatchaTemplate item = null;
+        ReadRows(vals =>
         {
-            string line;
-            while ((line = reader.ReadLine()) != null)
-            {
-                if (line.StartsWith("//"))
-                    continue;
-                GatchaTemplate item = new GatchaTemplate();
-                try
-                {
-                    string[] vals = line.Split(new string[] { "\t" }, StringSplitOptions.None);
-                    item.gatchaID = int.Parse(vals[0]);
-                    item.weight = int.Parse(vals[1]);
-                    item.itemType = vals[2];
-                    item.itemID = int.Parse(vals[3]);
-                    item.itemQty = int.Parse(vals[4]);
-                    item.name = vals[5];
-                    item.atlasName = vals[6];
-                    item.spriteName = vals[7];
-                    allTableList.Add(item);
-                    totalWeight += item.weight;
-                }
-                catch
-                {
-                    OutLog.Instance.LogError(this.tableName + " has exception Id" + item.gatchaID);
-                }
-            }
-        }
+            item = new GatchaTemplate();
+            item.gatchaID = int.Parse(vals[0]);
+            item.weight = int.Parse(vals[1]);
+            item.itemType = vals[2];
+            item.itemID = int.Parse(vals[3]);
+            item.itemQty = int.Parse(vals[4]);
+            item.name = vals[5];
+            item.atlasName = vals[6];
+            item.spriteName = vals[7];
+            allTableList.Add(item);
+            totalWeight += item.weight;
+        }, line => " has exception Id" + item.gatchaID);
     }
 }

@@ -1,7 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
 
 /// <summary>
 /// The heroes' equipment (201 to 204, one per hero) with its level and star; the star picks the
@@ -17,29 +14,14 @@ public class HeroEquipmentTable : TableBase
     public override void LoadTable()
     {
         this.tableName = "HeroEquipmentTable";
-        TextAsset asset = Resources.Load(Const.TextTableConfigPath + this.tableName, typeof(TextAsset)) as TextAsset;
-        UserDataUpdater.instance.JumpTableMD5Error(this.tableName, asset.text);
-        using (StringReader reader = new StringReader(asset.text))
+        DBHeroEquipmentData item = null;
+        ReadRows(vals =>
         {
-            string line;
-            while ((line = reader.ReadLine()) != null)
-            {
-                if (line.StartsWith("//"))
-                    continue;
-                DBHeroEquipmentData item = new DBHeroEquipmentData();
-                try
-                {
-                    string[] vals = line.Split(new string[] { "\t" }, StringSplitOptions.None);
-                    item.id = int.Parse(vals[0]);
-                    item.level = int.Parse(vals[1]);
-                    item.star = int.Parse(vals[2]);
-                    allTableDic.Add(item.id, item);
-                }
-                catch
-                {
-                    OutLog.Instance.LogError(this.tableName + " has exception Id" + item.id);
-                }
-            }
-        }
+            item = new DBHeroEquipmentData();
+            item.id = int.Parse(vals[0]);
+            item.level = int.Parse(vals[1]);
+            item.star = int.Parse(vals[2]);
+            allTableDic.Add(item.id, item);
+        }, line => " has exception Id" + item.id);
     }
 }

@@ -1,7 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
 
 public class HeroTable : TableBase
 {
@@ -24,30 +21,15 @@ public class HeroTable : TableBase
     public override void LoadTable()
     {
         this.tableName = "HeroTable";
-        TextAsset asset = Resources.Load(Const.TextTableConfigPath + this.tableName, typeof(TextAsset)) as TextAsset;
-        UserDataUpdater.instance.JumpTableMD5Error(this.tableName, asset.text);
-        using (StringReader reader = new StringReader(asset.text))
+        HeroBase item = null;
+        ReadRows(vals =>
         {
-            string line;
-            while ((line = reader.ReadLine()) != null)
-            {
-                if (line.StartsWith("//"))
-                    continue;
-                HeroBase item = new HeroBase();
-                try
-                {
-                    string[] vals = line.Split(new string[] { "\t" }, StringSplitOptions.None);
-                    item.heroID = int.Parse(vals[0]);
-                    item.heroName = vals[1];
-                    item.atlasName = vals[2];
-                    item.spriteName = vals[3];
-                    allTableDic.Add(item.heroID, item);
-                }
-                catch
-                {
-                    OutLog.Instance.LogError(this.tableName + " has exception Id" + item.heroID);
-                }
-            }
-        }
+            item = new HeroBase();
+            item.heroID = int.Parse(vals[0]);
+            item.heroName = vals[1];
+            item.atlasName = vals[2];
+            item.spriteName = vals[3];
+            allTableDic.Add(item.heroID, item);
+        }, line => " has exception Id" + item.heroID);
     }
 }

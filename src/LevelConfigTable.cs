@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
 
 /// <summary>
 /// The map's levels (columns: levelID, nextLevelID, name, description, sceneName, tbIcon,
@@ -34,37 +32,20 @@ public class LevelConfigTable : TableBase
     public override void LoadTable()
     {
         tableName = "LevelConfigTable";
-        TextAsset asset = Resources.Load(Const.TextTableConfigPath + tableName, typeof(TextAsset)) as TextAsset;
-        string text = asset.text;
-        UserDataUpdater.instance.JumpTableMD5Error(tableName, text);
-        using (StringReader reader = new StringReader(text))
+        ReadRows(vals =>
         {
-            string line;
-            while ((line = reader.ReadLine()) != null)
-            {
-                if (line.StartsWith("//"))
-                    continue;
-                try
-                {
-                    string[] vals = line.Split(new string[] { "\t" }, StringSplitOptions.None);
-                    LevelConfig level = new LevelConfig();
-                    level.levelID = int.Parse(vals[0]);
-                    level.nextLevelID = int.Parse(vals[1]);
-                    level.name = vals[2];
-                    level.description = vals[3];
-                    level.sceneName = vals[4];
-                    level.tbIcon = vals[5];
-                    level.limitSlots = int.Parse(vals[6]);
-                    level.allyModelHeroID = int.Parse(vals[7]);
-                    level.notifText = vals[8];
-                    allTableDic.Add(level.levelID, level);
-                }
-                catch
-                {
-                    OutLog.Instance.LogError(tableName + " has exception line " + line);
-                }
-            }
-        }
+            LevelConfig level = new LevelConfig();
+            level.levelID = int.Parse(vals[0]);
+            level.nextLevelID = int.Parse(vals[1]);
+            level.name = vals[2];
+            level.description = vals[3];
+            level.sceneName = vals[4];
+            level.tbIcon = vals[5];
+            level.limitSlots = int.Parse(vals[6]);
+            level.allyModelHeroID = int.Parse(vals[7]);
+            level.notifText = vals[8];
+            allTableDic.Add(level.levelID, level);
+        });
     }
 
     /// <summary>Null for an id not in the table.</summary>

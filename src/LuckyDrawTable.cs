@@ -1,7 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
 
 /// <summary>
 /// The key draw's rewards, each in the pool of one key (costID) with a weight. The must-have row of
@@ -79,38 +76,23 @@ public class LuckyDrawTable : TableBase
     public override void LoadTable()
     {
         this.tableName = "LuckyDrawTable";
-        TextAsset asset = Resources.Load(Const.TextTableConfigPath + this.tableName, typeof(TextAsset)) as TextAsset;
-        UserDataUpdater.instance.JumpTableMD5Error(this.tableName, asset.text);
-        using (StringReader reader = new StringReader(asset.text))
+        LuckyDrawInfo item = null;
+        ReadRows(vals =>
         {
-            string line;
-            while ((line = reader.ReadLine()) != null)
-            {
-                if (line.StartsWith("//"))
-                    continue;
-                LuckyDrawInfo item = new LuckyDrawInfo();
-                try
-                {
-                    string[] vals = line.Split(new string[] { "\t" }, StringSplitOptions.None);
-                    item.id = int.Parse(vals[0]);
-                    item.costID = int.Parse(vals[1]);
-                    item.weight = int.Parse(vals[2]);
-                    item.mustHave = vals[3] == "1";
-                    item.itemType = vals[4];
-                    item.itemID = int.Parse(vals[5]);
-                    item.itemQty = int.Parse(vals[6]);
-                    item.rarity = int.Parse(vals[7]);
-                    item.name = vals[8];
-                    item.atlasName = vals[9];
-                    item.spriteName = vals[10];
-                    item.description = vals[11];
-                    allTableDic.Add(item.id, item);
-                }
-                catch
-                {
-                    OutLog.Instance.LogError(this.tableName + " has exception Id" + item.id);
-                }
-            }
-        }
+            item = new LuckyDrawInfo();
+            item.id = int.Parse(vals[0]);
+            item.costID = int.Parse(vals[1]);
+            item.weight = int.Parse(vals[2]);
+            item.mustHave = vals[3] == "1";
+            item.itemType = vals[4];
+            item.itemID = int.Parse(vals[5]);
+            item.itemQty = int.Parse(vals[6]);
+            item.rarity = int.Parse(vals[7]);
+            item.name = vals[8];
+            item.atlasName = vals[9];
+            item.spriteName = vals[10];
+            item.description = vals[11];
+            allTableDic.Add(item.id, item);
+        }, line => " has exception Id" + item.id);
     }
 }

@@ -1,7 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
 
 /// <summary>
 /// Local notification texts by type (Notification.NotifType_*) and subtype; a subtype has one or
@@ -36,31 +33,16 @@ public class NotificationContentTable : TableBase
     public override void LoadTable()
     {
         this.tableName = "NotificationContentTable";
-        TextAsset asset = Resources.Load(Const.TextTableConfigPath + this.tableName, typeof(TextAsset)) as TextAsset;
-        UserDataUpdater.instance.JumpTableMD5Error(this.tableName, asset.text);
-        using (StringReader reader = new StringReader(asset.text))
+        NotificationContent item = null;
+        ReadRows(vals =>
         {
-            string line;
-            while ((line = reader.ReadLine()) != null)
-            {
-                if (line.StartsWith("//"))
-                    continue;
-                NotificationContent item = new NotificationContent();
-                try
-                {
-                    string[] vals = line.Split(new string[] { "\t" }, StringSplitOptions.None);
-                    item.id = int.Parse(vals[0]);
-                    item.type = int.Parse(vals[1]);
-                    item.subType = int.Parse(vals[2]);
-                    item.textLocKey = vals[3];
-                    item.second = int.Parse(vals[4]);
-                    allTableList.Add(item);
-                }
-                catch
-                {
-                    OutLog.Instance.LogError(this.tableName + " has exception Id" + item.id);
-                }
-            }
-        }
+            item = new NotificationContent();
+            item.id = int.Parse(vals[0]);
+            item.type = int.Parse(vals[1]);
+            item.subType = int.Parse(vals[2]);
+            item.textLocKey = vals[3];
+            item.second = int.Parse(vals[4]);
+            allTableList.Add(item);
+        }, line => " has exception Id" + item.id);
     }
 }

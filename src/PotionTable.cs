@@ -1,7 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
 
 /// <summary>
 /// Potions and keys by id (columns: id, costGem). The owned counts are the player's, saved in
@@ -14,29 +11,12 @@ public class PotionTable : TableBase
     public override void LoadTable()
     {
         tableName = "PotionTable";
-        TextAsset asset = Resources.Load(Const.TextTableConfigPath + tableName, typeof(TextAsset)) as TextAsset;
-        string text = asset.text;
-        UserDataUpdater.instance.JumpTableMD5Error(tableName, text);
-        using (StringReader reader = new StringReader(text))
+        ReadRows(vals =>
         {
-            string line;
-            while ((line = reader.ReadLine()) != null)
-            {
-                if (line.StartsWith("//"))
-                    continue;
-                try
-                {
-                    string[] vals = line.Split(new string[] { "\t" }, StringSplitOptions.None);
-                    Potion potion = new Potion();
-                    potion.costGem = int.Parse(vals[1]);
-                    allTableDic.Add(int.Parse(vals[0]), potion);
-                }
-                catch
-                {
-                    OutLog.Instance.LogError(tableName + " has exception line " + line);
-                }
-            }
-        }
+            Potion potion = new Potion();
+            potion.costGem = int.Parse(vals[1]);
+            allTableDic.Add(int.Parse(vals[0]), potion);
+        });
     }
 
     /// <summary>Null for an id not in the table.</summary>
