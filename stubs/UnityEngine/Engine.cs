@@ -262,7 +262,9 @@ namespace UnityEngine
         /// <summary>Drops the whole scene and the clock: a fresh start for a test.</summary>
         public static void Reset()
         {
-            foreach (GameObject root in roots.ToArray()) DestroyNow(root);
+            // What an OnDestroy makes while the scene goes is dropped too, as when the program ends.
+            for (int pass = 0; pass < 10 && roots.Count > 0; pass++)
+                foreach (GameObject root in roots.ToArray()) DestroyNow(root);
             roots.Clear();
             pendingDestroy.Clear();
             pendingLevel = null;
