@@ -1,7 +1,8 @@
 // The host example: what the Unity player does with a scene. It makes one scene root per argument
-// (a GameObject holding that script, or an instantiated prefab), runs frames and reads commands:
+// (a GameObject holding that script, or an instantiated prefab named as the prefab, as a scene names it),
+// runs frames and reads commands:
 // wait <seconds> | start <Class|prefab:path> | click <object> | send <object> <method> [<arg> ...]
-// | key <KeyCode> | tap <x> <y> | dump [<object>] | quit
+// | key <KeyCode> | tap <x> <y> | accel <x> <y> <z> | dump [<object>] | quit
 // Options: --persistent <dir>, --platform <RuntimePlatform>, --language <SystemLanguage>.
 using System;
 using System.Collections.Generic;
@@ -50,6 +51,7 @@ static class Program
             case "send": Send(Find(words[1], false), words[2], words.Skip(3).ToArray()); Engine.Frame(); break;
             case "key": Input.PressKey(Enum.Parse<KeyCode>(words[1])); Engine.Frame(); break;
             case "tap": Input.Tap(new Vector2(float.Parse(words[1]), float.Parse(words[2]))); Engine.Frame(); break;
+            case "accel": Input.acceleration = new Vector3(Float(words[1]), Float(words[2]), Float(words[3])); Engine.Frame(); break;
             case "dump":
                 var sb = new StringBuilder();
                 if (words.Length > 1) Dump(Find(words[1], false), 0, sb);
@@ -66,7 +68,7 @@ static class Program
         {
             Object prefab = Resources.Load(what.Substring("prefab:".Length));
             if (prefab == null) throw new Exception("no prefab " + what);
-            Object.Instantiate(prefab);
+            Object.Instantiate(prefab).name = prefab.name;
         }
         else Engine.StartRoot(Prefabs.FindType(what) ?? throw new Exception("no class " + what));
     }
@@ -80,20 +82,23 @@ static class Program
     }
     static string Path(GameObject go) { return go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name; }
 
-    /// <summary>What an inspector-wired NGUI message does: calls the method on the object's scripts.</summary>
+    /// <summary>A public method as a caller calls it, or what an inspector-wired NGUI message does: a non-public
+    /// instance method taking nothing or one GameObject. Nothing else, so no command passes the purchase check.</summary>
     static void Send(GameObject go, string method, string[] args)
     {
         foreach (Component c in go.GetComponents<Component>())
         {
             MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length && (x.IsPublic || !x.IsStatic
+                    && (args.Length == 0 || args.Length == 1 && x.GetParameters()[0].ParameterType == typeof(GameObject))));
             if (m == null) continue;
             object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
             m.Invoke(m.IsStatic ? null : c, values);
             return;
         }
-        throw new Exception(go.name + " has no method " + method + " with " + args.Length + " arguments");
+        throw new Exception(go.name + " has no method " + method + " with " + args.Length + " arguments that send may call");
     }
+    static float Float(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
     static object Convert(string arg, Type type)
     {
         if (arg == "null" && !type.IsValueType) return null;
