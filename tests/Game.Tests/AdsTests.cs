@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using SponsorPay;
 using UnityEngine;
@@ -23,12 +22,7 @@ public class AdsTests : Scene
 
     static string[] Printed(string prefix, Action run)
     {
-        TextWriter stdout = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { run(); }
-        finally { Console.SetOut(stdout); }
-        return log.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith(prefix)).ToArray();
+        return Console(run).Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith(prefix)).ToArray();
     }
 
     [Fact]

@@ -45,25 +45,24 @@ public class BuildJobsTests : Scene
     [Fact]
     public void FadeMovesTheTargetInAndOutOverItsTime()
     {
-        GameObject prefab = Prefabs.FromJson("Fade", @"{ ""components"": { ""UIFadeAnimation"": {
-            ""in_localPos"": { ""x"": 0, ""y"": 0, ""z"": 0 }, ""out_localPos"": { ""x"": 0, ""y"": -100, ""z"": 0 },
-            ""useAlpha"": true, ""fadeIn_Time"": 0.5, ""fadeOut_Time"": 0.5 } } }");
-        var fade = ((GameObject)Object.Instantiate(prefab)).GetComponent<UIFadeAnimation>();
-        Transform target = fade.transform.Find("tf_Target");
+        var win = (GameObject)Object.Instantiate(Resources.Load("Profabs/Win/WinView"));
+        Engine.Frame();
+        var fade = win.transform.Find("gobj_MonkeyKing").GetComponent<UIFadeAnimation>();
+        Transform target = fade.transform;
 
         fade.PlayAnim(true);
         Assert.True(fade.IsInFade());
-        Engine.Run(0.2f);
-        Assert.True(target.localPosition.y > -100f && target.localPosition.y < 0f);
-        Engine.Run(0.4f);
+        Engine.Run(0.1f);
+        Assert.True(target.localPosition.y > 0f && target.localPosition.y < 900f);
+        Engine.Run(0.3f);
         Assert.Equal(UIFadeAnimation.AnimState.In, fade.GetCurrentState());
         Assert.Equal(0f, target.localPosition.y);
 
         fade.PlayAnim(false);
         Assert.True(fade.IsInFade());
-        Engine.Run(0.6f);
+        Engine.Run(0.4f);
         Assert.Equal(UIFadeAnimation.AnimState.Out, fade.GetCurrentState());
-        Assert.Equal(-100f, target.localPosition.y);
+        Assert.Equal(900f, target.localPosition.y);
     }
 
     [Fact]
@@ -81,49 +80,6 @@ public class BuildJobsTests : Scene
         bus.dispatchEvent("coins", 6);
         Assert.Single(heard);
         Assert.False(bus.hasEventListener("coins"));
-    }
-
-    [Fact]
-    public void WinLotusesShowTheirNumberThenCallBack()
-    {
-        GameObject prefab = Prefabs.FromJson("Lotuses", @"{ ""components"": { ""WinLotusesCtrl"": {
-            ""lotuses"": [""L0"", ""L1"", ""L2""], ""lotusSprites"": [""L0"", ""L1"", ""L2""] } },
-            ""children"": [
-              { ""name"": ""L0"", ""components"": { ""UISprite"": {}, ""TweenAlpha"": { ""enabled"": false }, ""TweenPosition"": { ""enabled"": false } } },
-              { ""name"": ""L1"", ""components"": { ""UISprite"": {}, ""TweenAlpha"": { ""enabled"": false }, ""TweenPosition"": { ""enabled"": false } } },
-              { ""name"": ""L2"", ""components"": { ""UISprite"": {}, ""TweenAlpha"": { ""enabled"": false }, ""TweenPosition"": { ""enabled"": false } } } ] }");
-        var lotuses = ((GameObject)Object.Instantiate(prefab)).GetComponent<WinLotusesCtrl>();
-        bool finished = false;
-        lotuses.ShowLotuses(2, () => finished = true);
-        Engine.Run(0.6f);
-
-        Assert.True(finished);
-        Assert.True(lotuses.transform.Find("L1").GetComponent<TweenAlpha>().enabled || lotuses.transform.Find("L1").GetComponent<TweenAlpha>().tweenFactor == 1f);
-        Assert.Equal(0f, lotuses.transform.Find("L2").GetComponent<TweenAlpha>().tweenFactor);
-        Assert.False(lotuses.transform.Find("L2").GetComponent<TweenAlpha>().enabled);
-    }
-
-    [Fact]
-    public void WinTreasureStepsCallBackWithTheirIndex()
-    {
-        GameObject prefab = Prefabs.FromJson("Treasure", @"{ ""components"": { ""WinTreasure"": { ""treasureIndex"": 2, ""rewardCoinsNum"": 40 } },
-            ""children"": [
-              { ""name"": ""animModel"", ""components"": { ""Animation"": {}, ""TweenPosition"": { ""enabled"": false }, ""TweenScale"": { ""enabled"": false } } },
-              { ""name"": ""gobj_Coins"", ""active"": false, ""components"": { ""TweenPosition"": { ""enabled"": false }, ""TweenScale"": { ""enabled"": false } } } ] }");
-        var treasure = ((GameObject)Object.Instantiate(prefab)).GetComponent<WinTreasure>();
-        treasure.destination.position = new Vector3(10, 0, 0);
-        var done = new List<int>();
-
-        treasure.ShowTreasure(done.Add);
-        Engine.Run(0.7f);
-        treasure.OpenTreasure(done.Add);
-        Engine.Run(0.8f);
-        Assert.Equal("40", treasure.label_Coins.text);
-        treasure.MoveTreasure(done.Add);
-        Engine.Run(0.4f);
-
-        Assert.Equal(new[] { 2, 2, 2 }, done);
-        Assert.Equal(new Vector3(10, 0, 0), treasure.TF.position);
     }
 
     [Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -162,11 +161,12 @@ public class FriendsTests : Scene, IDisposable
         Assert.Equal(new[] { "d" }, shown[1].Keys);
         Assert.Equal(new[] { "a" }, shown[2].Keys);
         Assert.Empty(shown[3]);
+        // Each tick writes the seconds left to the end time fixed at the start; a friend set back to selected stops.
         pm.prayPlayersDic["a"].use_status = (int)BombUseStatus.SELECT;
-        Thread.Sleep(1100);
+        pm.prayPlayersDic["a"].remainTime = pm.prayPlayersDic["d"].remainTime = 99;
         Engine.Run(1.1f);
-        Assert.Equal(2, pm.prayPlayersDic["d"].remainTime);
-        Assert.Equal(3, pm.prayPlayersDic["a"].remainTime);
+        Assert.InRange(pm.prayPlayersDic["d"].remainTime, 1, 3);
+        Assert.Equal(99, pm.prayPlayersDic["a"].remainTime);
     }
 
     [Fact]

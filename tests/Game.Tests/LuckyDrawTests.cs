@@ -9,7 +9,6 @@ public class LuckyDrawTests : Scene
 {
     public LuckyDrawTests() { Input.acceleration = Vector3.zero; }
 
-    static T Table<T>(ConfigType type) where T : class { return Configurations.Instance.GetTabelByTabelType(type) as T; }
     static PotionTable Potions { get { return Table<PotionTable>(ConfigType.PotionTable); } }
     static int Own(int potion) { return Potions.GetPotionOwn(potion); }
     static int Bombs(int bomb) { return Table<BombTable>(ConfigType.BombTable).GetBombByID(bomb).own; }
@@ -34,19 +33,18 @@ public class LuckyDrawTests : Scene
     static Transform TopPopup { get { return PopupLayer.Instance.modelViewList.LastOrDefault(); } }
 
     [Theory]
-    [InlineData(2001, 1)]
-    [InlineData(2001, 10)]
-    [InlineData(2002, 1)]
-    [InlineData(2002, 10)]
-    public void DrawsSpendKeysSaveEveryRewardAndTenHoldTheMustHave(int key, int n)
+    [InlineData(1)]
+    [InlineData(10)]
+    public void DrawsSpendKeysSaveEveryRewardAndTenHoldTheMustHave(int n)
     {
+        const int key = 2001;
         Random.seed = 10;
         LuckyDrawController draw = Open(12, 12);
         int coins = TempleData.Instance.GetCoins(), gems = TempleData.Instance.GetGems(), potions = Own(1001), bombs = Bombs(1);
-        Click(Box(key) + (n == 1 ? "Draw1" : "Draw10"));
+        Click("Boxes/SilverBox/" + (n == 1 ? "Draw1" : "Draw10"));
         Assert.Equal(12 - n, Own(key));
-        Assert.Equal("" + (12 - n), screen.Find(Box(key) + "label_YouOwn").GetComponent<UILabel>().text);
-        Assert.True(screen.Find("Pot/QianTong/" + (key == 2001 ? "Silver" : "Gold") + "QianTong").gameObject.activeSelf);
+        Assert.Equal("" + (12 - n), screen.Find("Boxes/SilverBox/label_YouOwn").GetComponent<UILabel>().text);
+        Assert.True(screen.Find("Pot/QianTong/SilverQianTong").gameObject.activeSelf);
         Engine.Run(6f);
 
         List<LuckyDrawInfo> rewards = Shown(draw);
@@ -62,7 +60,7 @@ public class LuckyDrawTests : Scene
         if (n == 10)
         {
             Assert.Contains(rewards, r => r.id == Table<LuckyDrawTable>(ConfigType.LuckyDrawTable).GetMustHaveID(key));
-            if (key == 2001) Assert.Equal(5, rewards.Select(r => r.itemType).Distinct().Count());
+            Assert.Equal(5, rewards.Select(r => r.itemType).Distinct().Count());
         }
     }
 

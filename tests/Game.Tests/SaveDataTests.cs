@@ -9,17 +9,20 @@ using Xunit;
 /// <summary>The saved game: the database made at start-up, save then load after a restart, tampering, layout changes.</summary>
 public class SaveDataTests : Scene
 {
-    static T Table<T>(ConfigType type) where T : class { return Configurations.Instance.GetTabelByTabelType(type) as T; }
-
     string DbFile { get { return Path.Combine(dataDir, DataBaseManager.dbName); } }
 
-    /// <summary>Runs SQL on the file as another program would.</summary>
-    object Outside(string sql)
+    /// <summary>Runs SQL on the file as another program would; the values are its parameters @0, @1, ...</summary>
+    object Outside(string sql, params object[] values)
     {
         using (var c = new SqliteConnection("URI=file:" + DbFile))
         {
             c.Open();
-            using (var cmd = c.CreateCommand()) { cmd.CommandText = sql; return cmd.ExecuteScalar(); }
+            using (var cmd = c.CreateCommand())
+            {
+                cmd.CommandText = sql;
+                for (int i = 0; i < values.Length; i++) cmd.Parameters.Add(new SqliteParameter("@" + i, values[i]));
+                return cmd.ExecuteScalar();
+            }
         }
     }
 
@@ -35,7 +38,7 @@ public class SaveDataTests : Scene
         Assert.False(File.Exists(DbFile));
         Assert.Equal(0, TempleData.Instance.GetGems());
         Assert.True(File.Exists(DbFile));
-        Assert.Equal(22L, Outside("select count(*) from sqlite_master where type = 'table' and name <> 'sqlite_sequence'"));
+        Assert.Equal(22L, Outside("select count(*) from sqlite_master where type = @0 and name <> @1", "table", "sqlite_sequence"));
         Assert.Equal(3, Table<PotionTable>(ConfigType.PotionTable).GetPotionOwn(10511));
         DataBaseManager.instance.OpenDB();
         Assert.True(DataBaseManager.instance.IsHasBaseHeroData());
@@ -120,7 +123,7 @@ public class SaveDataTests : Scene
         Assert.Contains(db.SelectHeros(), h => h.heroID == 2 && h.level == 5);
         DataBaseManager.HeroAbilityLevel ability = db.SelectAbilityLevel()[2201];
         Assert.True(ability.learnedLevel == 4 && ability.isUnlock && !ability.isFTUE);
-        Assert.Equal("True", Outside("select isFUTE from trainAbilityTable where abilityid = 2206"));
+        Assert.Equal("True", Outside("select isFUTE from trainAbilityTable where abilityid = @0", 2206));
         db.CloseDB();
         Assert.False(SigError());
     }
@@ -201,12 +204,12 @@ public class SaveDataTests : Scene
     {
         TempleData.Instance.AddResource(StoreType.Gem, 10, true);
         Restart();
-        Outside("update playerResourcesTabel set resourceValue = 99999 where resourceName = 'Gem'");
+        Outside("update playerResourcesTabel set resourceValue = @0 where resourceName = @1", 99999, "Gem");
         TempleData.Instance.GetGems();
         Assert.True(SigError());
 
         Engine.Reset();
-        Outside("insert into playerPotionTable (potionID, potionNum) values (2002, 50)");
+        Outside("insert into playerPotionTable (potionID, potionNum) values (@0, @1)", 2002, 50);
         Restart();
         TempleData.Instance.GetCoins();
         Assert.True(SigError());
@@ -219,7 +222,7 @@ public class SaveDataTests : Scene
     {
         TempleData.Instance.AddResource(StoreType.Coin, 25, true);
         Restart();
-        if (changed) Outside("update playerResourcesTabel set resourceValue = 999 where resourceName = 'Coin'");
+        if (changed) Outside("update playerResourcesTabel set resourceValue = @0 where resourceName = @1", 999, "Coin");
         string resources = Path.Combine(dataDir, "app", "Resources");
         string src = Path.Combine(Application.dataPath, "Resources");
         foreach (string file in Directory.GetFiles(src, "*", SearchOption.AllDirectories))
@@ -237,7 +240,7 @@ public class SaveDataTests : Scene
         {
             TempleData.Instance.GetGems();
             Assert.Equal(changed, SigError());
-            Assert.Equal(0L, Outside("select bonus from playerResourcesTabel where resourceName = 'Coin'"));
+            Assert.Equal(0L, Outside("select bonus from playerResourcesTabel where resourceName = @0", "Coin"));
             if (!changed) Assert.Equal(25, TempleData.Instance.GetCoins());
         }
         finally { Application.dataPath = dataPath; }

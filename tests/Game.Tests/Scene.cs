@@ -49,6 +49,19 @@ public abstract class Scene : IDisposable
         return server;
     }
 
+    /// <summary>A table the game has loaded, by its type.</summary>
+    protected static T Table<T>(ConfigType type) where T : class { return Configurations.Instance.GetTabelByTabelType(type) as T; }
+
+    /// <summary>What the game writes on the console while run runs.</summary>
+    protected static string Console(Action run)
+    {
+        TextWriter was = System.Console.Out;
+        var log = new StringWriter();
+        System.Console.SetOut(log);
+        try { run(); } finally { System.Console.SetOut(was); }
+        return log.ToString();
+    }
+
     /// <summary>What the host's "start" does: a scene root holding the script, its fields wired.</summary>
     protected static T Start<T>() where T : MonoBehaviour { return Engine.StartRoot(typeof(T)).GetComponent<T>(); }
 

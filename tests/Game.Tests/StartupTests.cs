@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -12,16 +11,6 @@ public class StartupTests : Scene
     {
         Application.temporaryCachePath = Application.streamingAssetsPath = Directory.CreateDirectory(dataDir).FullName;
         Application.platform = RuntimePlatform.LinuxPlayer;
-    }
-
-    /// <summary>What the scene writes on the console while it runs.</summary>
-    static string Console(Action run)
-    {
-        TextWriter was = System.Console.Out;
-        var log = new StringWriter();
-        System.Console.SetOut(log);
-        try { run(); } finally { System.Console.SetOut(was); }
-        return log.ToString();
     }
 
     static T StartPrefab<T>(string path) where T : Component
@@ -83,14 +72,13 @@ public class StartupTests : Scene
     }
 
     /// <summary>The version check's scene against the server stand-in, which knows the given versions.</summary>
-    CheckVersionFromServerController CheckVersion(GameServer server)
+    CheckVersionFromServerController CheckVersion(int port)
     {
-        ServerManager.updateVersionUrl = "http://127.0.0.1:18710/version/{0}/{1}";
-        ServerManager.centerServerServerUrl = "http://127.0.0.1:18710/center/5";
+        ServerManager.updateVersionUrl = "http://127.0.0.1:" + port + "/version/{0}/{1}";
+        ServerManager.centerServerServerUrl = "http://127.0.0.1:" + port + "/center/5";
         ServerManager.cooperatorID = "5";
         ServerManager.serverStatus = ServerStatus.Null;
         GameVersionManager.Instance.InitGameVersion("1.0.0");
-        server.Start();
         var check = StartPrefab<CheckVersionFromServerController>("Profabs/CheckVersion/CheckVersionFromServer");
         Engine.Run(0.2f);
         return check;
@@ -104,10 +92,12 @@ public class StartupTests : Scene
     [InlineData("1.0.0", "1.0.0", null, false, "", "")]
     public void VersionCheckShowsTheDialogTheServerAsksFor(string latest, string oldest, string notice, bool maintenance, string title, string buttons)
     {
-        var server = new GameServer(18710) { LatestVersion = latest, OldestVersion = oldest, Notice = notice, Maintenance = maintenance };
+        int port;
+        GameServer server = StartGameServer(out port);
+        server.LatestVersion = latest; server.OldestVersion = oldest; server.Notice = notice; server.Maintenance = maintenance;
         try
         {
-            CheckVersionFromServerController check = CheckVersion(server);
+            CheckVersionFromServerController check = CheckVersion(port);
             var shown = new List<string>();
             foreach (Transform child in check.dialog.transform)
                 if (child.gameObject.activeSelf && child.GetComponent<UIButton>() != null) shown.Add(child.name);
@@ -123,12 +113,14 @@ public class StartupTests : Scene
     [Fact]
     public void VersionCheckButtonsOpenTheUpdatePageOrGoOnToTheCenterServer()
     {
-        var server = new GameServer(18710) { LatestVersion = "1.1.0" };
+        int port;
+        GameServer server = StartGameServer(out port);
+        server.LatestVersion = "1.1.0";
         try
         {
-            CheckVersionFromServerController check = CheckVersion(server);
+            CheckVersionFromServerController check = CheckVersion(port);
             check.optionalUpdateButton.gameObject.SendMessage("OnClick");
-            Assert.Equal("http://127.0.0.1:18710/download/5", Application.lastOpenedURL);
+            Assert.Equal("http://127.0.0.1:" + port + "/download/5", Application.lastOpenedURL);
             Assert.True(check.gameObject.activeSelf);
 
             check.optionalCancelButton.gameObject.SendMessage("OnClick");

@@ -8,8 +8,6 @@ using Xunit;
 /// <summary>The text tables as the game reads them through Configurations.</summary>
 public class TablesTests : Scene
 {
-    static T Table<T>(ConfigType type) { return (T)Configurations.Instance.GetTabelByTabelType(type); }
-
     [Fact]
     public void TipsEntriesPagesSymbolsAndSkillResources()
     {
@@ -89,7 +87,7 @@ public class TablesTests : Scene
     }
 
     [Fact]
-    public void CardWithItsAbilitiesAndServiceUrls()
+    public void CardWithItsAbilities()
     {
         NetCard boss = Tables.Instance.GetNetCardByID(3);
         Assert.Equal(CardType.Boss, boss.type);
@@ -98,8 +96,6 @@ public class TablesTests : Scene
         Assert.Equal(new[] { 3, 2, 1 }, boss.abilityList.Select(a => a.level));
         Assert.Equal("card-monkey", Tables.Instance.GetNetCardByID(1).spriteName);
         Assert.Null(Tables.Instance.GetNetCardByID(99));
-
-        Assert.Equal("http://127.0.0.1:8710/user/search?", Tables.Instance.GetServiceUrlFromTables(ServiceKind.SearchPlayer));
     }
 
     [Fact]

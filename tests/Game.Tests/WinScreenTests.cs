@@ -150,10 +150,8 @@ public class WinScreenTests : Scene
     [Fact]
     public void LotusesStopAtTheSpritesTheyHave()
     {
-        GameObject prefab = Prefabs.FromJson("Lotuses", @"{ ""components"": { ""WinLotusesCtrl"": { ""lotuses"": [""L0"", ""L1"", ""L2""], ""lotusSprites"": [""L0""] } },
-            ""children"": [ { ""name"": ""L0"", ""components"": { ""UISprite"": {}, ""TweenAlpha"": { ""enabled"": false }, ""TweenPosition"": { ""enabled"": false } } },
-              { ""name"": ""L1"" }, { ""name"": ""L2"" } ] }");
-        var lotuses = ((GameObject)Object.Instantiate(prefab)).GetComponent<WinLotusesCtrl>();
+        var lotuses = Find(Load<WinDirector>("Profabs/Win/WinView"), "csLotusesCtrl").GetComponent<WinLotusesCtrl>();
+        lotuses.lotusSprites = new[] { lotuses.lotusSprites[0] };
         bool finished = false;
         lotuses.ShowLotuses(3, () => finished = true);
         Engine.Run(1f);
