@@ -86,15 +86,26 @@ public class WorldMapTests : Scene
         Assert.Equal("SelectAllyDlg(Clone)", PopupLayer.Instance.modelViewList.Last().name);
         Assert.False(TempleData.Instance.IsFTUE);
 
-        popUp.SendMessage("LoadLevel", WorldMapPopUp.selectLevel);
-        Engine.Run(0.1f);
-        Assert.Equal("Level1", Application.loadedLevelName);
-        Assert.Empty(PopupLayer.Instance.modelViewList);
+        PopupLayer.Instance.CloseAllModelViews();
 
         StartPrefab("Profabs/WorldMap/WorldMap");
         popUp = OpenLevel("allyModeButton", "Level0");
         popUp.SendMessage("ButtonOnCheck", popUp.transform.Find("Return").gameObject);
         Engine.Frame();
+        Assert.Empty(PopupLayer.Instance.modelViewList);
+    }
+
+    [Fact]
+    public void PlayOnTheAllyDialogLoadsTheSelectedLevel()
+    {
+        StartPrefab("Profabs/WorldMap/WorldMap");
+        WorldMapPopUp popUp = OpenLevel("storyModeButton", "Level0");
+        popUp.SendMessage("ButtonOnCheck", popUp.transform.Find("OK").gameObject);
+        Engine.Frame();
+
+        Click("Play");
+        Engine.Run(0.1f);
+        Assert.Equal("Level01", Application.loadedLevelName);
         Assert.Empty(PopupLayer.Instance.modelViewList);
     }
 
