@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// Every method is empty, so analytics calls have no effect and their arguments go unchecked.
-/// </summary>
 public class FlurryAPI 
 {
 
@@ -12,29 +9,36 @@ public class FlurryAPI
 
 	public static void StartSession (string apiKey) 
 	{
+		Flurry.startSession(apiKey);
 	}
 
 	public static void LogEvent (string eventName) 
 	{
+		Flurry.logEvent(eventName, null, false);
 	}
 
 	public static void LogEventWithParameters (string eventName, Dictionary<string,string> parametersDic, bool isTimed) 
 	{
+		Flurry.logEvent(eventName, parametersDic, isTimed);
 	}
 
 	public static void StartTimeEvent (string eventName) 
 	{
+		Flurry.logEvent(eventName, null, true);
 	}
 
 	public static void EndTimeEvent (string eventName) 
 	{
+		Flurry.endTimedEvent(eventName);
 	}
 
 	public static void SetSessionReportsOnPauseEnabled(bool sendSessionReportsOnPause = true)
 	{
+		Flurry.setSessionReportsOnPauseEnabled(sendSessionReportsOnPause);
 	}
 
 	public static void SetSessionReportsOnCloseEnabled(bool sendSessionReportsOnClose = true)
 	{
+		Flurry.setSessionReportsOnCloseEnabled(sendSessionReportsOnClose);
 	}
 }

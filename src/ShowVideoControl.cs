@@ -126,6 +126,7 @@ public class ShowVideoControl : MonoBehaviour {
 			FyberManagerControl.Instance.sponsorPayPlugin.OnBrandEngageRequestResponseReceived += OnSPBrandEngageResponseReceived;
 			FyberManagerControl.Instance.sponsorPayPlugin.OnBrandEngageRequestErrorReceived += OnSPBrandEngageErrorReceived;
 			FyberManagerControl.Instance.sponsorPayPlugin.OnBrandEngageResultReceived += OnMBEResultReceived;
+			FyberManagerControl.Instance.sponsorPayPlugin.OnSuccessfulCurrencyRequestReceived += OnSuccessfulCurrencyRequestReceived;
 			//调用 FyberManagerControl 的方法
 			Debug.Log("--------------ShowVideoControl CS, OnBtClick StartMBE, show video-----------------");
 			getGiftState = true;

@@ -66,6 +66,7 @@ public class TempleData
         db.LoadPotionOwn();
         db.LoadBombOwn();
         db.LoadEnergyData();
+        (Configurations.Instance.GetTabelByTabelType(ConfigType.LevelUpAllyTable) as LevelUpAllyTable).UpdateAlliesLevelData(db.GetCollectedAllyDic());
         LevelConfigTable levelTable = Configurations.Instance.GetTabelByTabelType(ConfigType.LevelConfig) as LevelConfigTable;
         db.InitLevelConfigPlayerData(ref levelTable);
         db.LoadPlayerDataFromDB();

@@ -49,10 +49,7 @@ using System.Collections.Generic;
 
 								Debug.Log(uuid);
 
-								// The friend list comes from this embedded JSON rather than the
-								// network; the uuid is only logged.
-								string josn="[{\"fid\":\"8\",\"udid\":\"user_a\",\"friend_udid\":\"user_c\",\"connected_time\":\"2013-07-17 18:31:22\",\"cards\":[],\"gems\":[],\"nickname\":\"user_c\",\"level\":\"0\",\"star\":\"0\"},{\"fid\":\"11\",\"udid\":\"user_a\",\"friend_udid\":\"user_b\",\"connected_time\":\"2013-07-19 18:32:27\",\"cards\":\"1,2,3\",\"gems\":{\"gid\":\"4\",\"udid\":\"user_b\",\"gem1\":\"1\",\"gem2\":\"3\",\"gem3\":\"0\",\"gem4\":\"3\",\"gem5\":\"7\"},\"nickname\":\"user_b\",\"level\":\"0\",\"star\":\"0\"},{\"fid\":\"12\",\"udid\":\"user_a\",\"friend_udid\":\"user_a1\",\"connected_time\":\"2013-07-22 10:29:53\",\"cards\":[],\"gems\":[],\"nickname\":\"user_a1\",\"level\":\"0\",\"star\":\"0\"},{\"fid\":\"14\",\"udid\":\"user_a\",\"friend_udid\":\"test001\",\"connected_time\":\"2013-08-16 16:41:44\",\"cards\":[],\"gems\":[],\"nickname\":\"test001\",\"level\":\"0\",\"star\":\"0\"},{\"fid\":\"16\",\"udid\":\"user_a\",\"friend_udid\":\"test002\",\"connected_time\":\"2013-08-16 16:51:18\",\"cards\":[],\"gems\":[],\"nickname\":\"test002\",\"level\":\"0\",\"star\":\"0\"}]";
-								GetFriendListDelegete(null,josn);
+								ServerManager.Instance.GetFriendList(uuid,new ServerManager.ServerResponseDelegete(GetFriendListDelegete));
 
 		}
 

@@ -98,7 +98,6 @@ public class AdsTests : Scene
     [Fact]
     public void GemsVideoCreditsTheNetworksGemsOnceAndShowsThreeTimesInTwelveHours()
     {
-        Start<ShowOfferControl>();
         var icon = Start<WorldMapVideoGemsIconControl>();
         ShowVideoControl video = Video(ShowVideoControl.ShowVideoGettype.GetGems, icon.transform);
         int gems = TempleData.Instance.GetGems();
@@ -186,6 +185,17 @@ public class AdsTests : Scene
             "[Kontagent] TUTORIAL_COMPLETED st1=PROG,st2=TUTORIAL_COMPLETED",
             "[Kontagent] SESSION_STOP st1=APP,st2=SESSION_STOP",
             "[Kontagent] stopSession" }, sent);
+    }
+
+    [Fact]
+    public void OpeningTheStoreStartsFlurrysTimedEvent()
+    {
+        string[] sent = Printed("[Flurry]", () =>
+        {
+            StoreManager.Instance.ShowDialog(null, null, StoreDialogMgr.StoreTabEnum.Gem);
+            Engine.Frame();
+        });
+        Assert.Equal(new[] { "[Flurry] timed EnterShop" }, sent);
     }
 
     [Fact]

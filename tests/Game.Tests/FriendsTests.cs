@@ -120,6 +120,7 @@ public class FriendsTests : Scene, IDisposable
     [Fact]
     public void ThePraySeatFillsWithAFriendAndGrantsTheSpecialSkill()
     {
+        Ask(d => sm.POSTDisposeInvite("" + JsonMapper.ToObject(Ask(d2 => sm.POSTinvite(Bob, "Ann", d2))[1])["id"], ann, 1, d));
         var temple = (GameObject)Object.Instantiate(Resources.Load("Profabs/Temple/Pray"));
         GameObject fo = temple.transform.Find("Panel/Fo").gameObject;
         var slider = fo.GetComponentInChildren<UISlider>();
@@ -129,11 +130,13 @@ public class FriendsTests : Scene, IDisposable
         fo.SendMessage("Pray", fo.transform.Find("Seat1").gameObject);
         Assert.Equal("Ann", Text(fo, "Seat1/Name"));
         fo.SendMessage("Pray", fo.transform.Find("Seat2").gameObject);
+        Engine.Frame();
         Transform list = temple.transform.Find("FriendList(Clone)");
         Assert.Equal("Pick a friend to pray with", Text(list.gameObject, "Title"));
-        list.Find("Grid/user_b").gameObject.SendMessage("OnClick");
+        Assert.Single(list.Find("Grid"));
+        list.Find("Grid/" + Bob).gameObject.SendMessage("OnClick");
         Engine.Frame();
-        Assert.Equal("user_b", Text(fo, "Seat2/Name"));
+        Assert.Equal("Bob", Text(fo, "Seat2/Name"));
         Assert.Null(temple.transform.Find("FriendList(Clone)"));
 
         Engine.Run(8.1f);

@@ -138,11 +138,12 @@ public class SaveDataTests : Scene
         AllyTowerTable towers = Table<AllyTowerTable>(ConfigType.AllyTowerTable);
         AllyTower monkey = towers.GetOldMonkey(23600);
         Assert.False(CollectedAllyManager.IsAllyCollectedByAllyId(monkey.towerID));
-        CollectedAllyManager.SaveCollectedAlly(new DBCollectedAllyData { allyID = monkey.towerID, collectedNum = 1, level = 1, star = monkey.Rarity });
+        CollectedAllyManager.SaveCollectedAlly(new DBCollectedAllyData { allyID = monkey.towerID, collectedNum = 1, level = 3, star = monkey.Rarity });
         Assert.Same(towers.GetAllyTowerByID(23601), towers.GetRandomAllyTower(towers.GetTowersByRarity(2), true));
         Restart();
 
         Assert.True(CollectedAllyManager.IsAllyCollectedByAllyId(23600));
+        Assert.Equal(3, Table<LevelUpAllyTable>(ConfigType.LevelUpAllyTable).GetLevelUpAllyData(23600).level);
         DataBaseManager.instance.OpenDB();
         HashSet<int> allies;
         Assert.Equal(new HashSet<int> { 101, 201 }, DataBaseManager.instance.GetAllMonsterHadSeen(out allies));
