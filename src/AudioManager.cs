@@ -1,12 +1,10 @@
 using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
 
 /// <summary>
-/// The sound settings (Resources/Data/AudioAdjustments: id, sound, volume, time), read once.
+/// The sound settings (the AudioAdjustments table: id, sound, volume, time), read once.
 /// </summary>
 public class AudioManager {
-	public const string AdjustmentsPath = "Data/AudioAdjustments";
+	public const string AdjustmentsTable = "AudioAdjustments";
 	private static AudioManager instance;
 	private List<AudioAdjustment> adjustments = new List<AudioAdjustment>();
 
@@ -21,25 +19,14 @@ public class AudioManager {
 	}
 
 	private void Load() {
-		TextAsset text = Resources.Load(AdjustmentsPath, typeof(TextAsset)) as TextAsset;
-		if (text == null) {
-			return;
-		}
-		using (StringReader reader = new StringReader(text.text)) {
-			string line;
-			while ((line = reader.ReadLine()) != null) {
-				if (line.StartsWith("//") || line.Trim().Length == 0) {
-					continue;
-				}
-				string[] vals = line.Split('\t');
-				AudioAdjustment adjustment = new AudioAdjustment();
-				adjustment.id = int.Parse(vals[0]);
-				adjustment.sourceID = vals[1];
-				adjustment.volume = float.Parse(vals[2]);
-				adjustment.time = float.Parse(vals[3]);
-				adjustments.Add(adjustment);
-			}
-		}
+		new TableBase { tableName = AdjustmentsTable }.ReadRows(vals => {
+			AudioAdjustment adjustment = new AudioAdjustment();
+			adjustment.id = int.Parse(vals[0]);
+			adjustment.sourceID = vals[1];
+			adjustment.volume = float.Parse(vals[2]);
+			adjustment.time = float.Parse(vals[3]);
+			adjustments.Add(adjustment);
+		});
 	}
 
 	/// <summary>

@@ -54,7 +54,6 @@ public class Configurations
         Add(ConfigType.CardAbilityTable, new CardAbilityTable());
         Add(ConfigType.CardAndAbilityTable, new CardAndAbilityTable());
         Add(ConfigType.HeroTable, new HeroTable());
-        Add(ConfigType.HeroEquipmentTable, new HeroEquipmentTable());
         Add(ConfigType.NotificationContentTable, new NotificationContentTable());
         Add(ConfigType.LevelUpMonsterTable, new LevelUpMonsterTable());
         Add(ConfigType.LevelStrengthTable, new LevelStrengthTable());
@@ -62,7 +61,6 @@ public class Configurations
         Add(ConfigType.TempleEnterTable, new TempleEnterTable());
         Add(ConfigType.TempleItemTable, new TempleItemTable());
         Add(ConfigType.UnitVisualListTable, new UnitVisualListTable());
-        Add(ConfigType.LevelUpAllyTable, new LevelUpAllyTable());
         TransformTable transformTable = new TransformTable();
         transformTable.LoadTable();
         tableDic[ConfigType.TransformTable] = transformTable;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using LitJson;
 using UnityEngine;
 
@@ -12,7 +11,7 @@ using UnityEngine;
 public class GameManager : MonoBehaviour {
 	public const string UnitTemplatesPath = "Data/UnitTemplates";
 	public const string UnitVisualPath = "UnitVisuals/";
-	public const string UnitSoundsPath = "Data/UnitSounds";
+	public const string UnitSoundsTable = "UnitSounds";
 
 	private static GameManager instance;
 	public static GameManager Instance {
@@ -121,8 +120,7 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	private static Dictionary<int, GameObject> LoadVisuals() {
 		Dictionary<int, GameObject> visualDict = new Dictionary<int, GameObject>();
-		UnitVisualListTable table = new UnitVisualListTable();
-		table.LoadTable();
+		UnitVisualListTable table = Configurations.Instance.GetTabelByTabelType(ConfigType.UnitVisualListTable) as UnitVisualListTable;
 		foreach (UnitVisualCell cell in table.GetAllData()) {
 			GameObject prefab = Resources.Load(UnitVisualPath + cell.unitVisualName, typeof(GameObject)) as GameObject;
 			if (prefab == null || prefab.GetComponent<UnitVisual>() == null) {
@@ -135,24 +133,16 @@ public class GameManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Tab-separated rows: sound ID of the unit, then one sound per UnitAudioType, then one setting
-	/// ID per type.
+	/// The UnitSounds table's rows: sound ID of the unit, then one sound per UnitAudioType, then one
+	/// setting ID per type.
 	/// </summary>
 	private static Dictionary<int, string[]> LoadSounds() {
 		Dictionary<int, string[]> sfxDict = new Dictionary<int, string[]>();
-		TextAsset text = (TextAsset)Resources.Load(UnitSoundsPath, typeof(TextAsset));
-		using (StringReader reader = new StringReader(text.text)) {
-			string line;
-			while ((line = reader.ReadLine()) != null) {
-				if (line.StartsWith("//") || line.Trim().Length == 0) {
-					continue;
-				}
-				string[] vals = line.Split('\t');
-				string[] row = new string[vals.Length - 1];
-				Array.Copy(vals, 1, row, 0, row.Length);
-				sfxDict[int.Parse(vals[0])] = row;
-			}
-		}
+		new TableBase { tableName = UnitSoundsTable }.ReadRows(vals => {
+			string[] row = new string[vals.Length - 1];
+			Array.Copy(vals, 1, row, 0, row.Length);
+			sfxDict[int.Parse(vals[0])] = row;
+		});
 		return sfxDict;
 	}
 }

@@ -18,7 +18,7 @@ public class TableBase
     /// split on tabs. A row that throws is logged as tableName + badRow(line), by default
     /// " has exception line " + line, and the next line is read.
     /// </summary>
-    protected void ReadRows(Action<string[]> readRow, Func<string, string> badRow = null)
+    public void ReadRows(Action<string[]> readRow, Func<string, string> badRow = null)
     {
         TextAsset asset = Resources.Load(Const.TextTableConfigPath + tableName, typeof(TextAsset)) as TextAsset;
         string text = asset.text;

@@ -25,6 +25,4 @@ public enum UnitProperty {
 	BuffVfx,
 	Duration,
 	LogicState,
-	EatRange,
-	EatTime,
 }

@@ -1,5 +1,5 @@
 /// <summary>
-/// The Monkey King, hero 10100.
+/// Wukong, hero 10100.
 /// </summary>
 public class Wukong : Hero {
 }

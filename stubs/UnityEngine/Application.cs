@@ -19,7 +19,6 @@ namespace UnityEngine
         public static string temporaryCachePath { get { return Folder(cache ?? Path.Combine(Directory.GetCurrentDirectory(), "TemporaryCache")); } set { cache = value; } }
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage = SystemLanguage.English;
-        public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor; } }
         public static int loadedLevel;
         public static string loadedLevelName = "";
         public static string lastOpenedURL;
@@ -47,7 +46,6 @@ namespace UnityEngine
     {
         public bool isDone { get { return true; } }
         public float progress { get { return 1f; } }
-        public bool allowSceneActivation = true;
     }
 
     /// <summary>Game time: advances by a fixed step a frame.</summary>
@@ -56,8 +54,6 @@ namespace UnityEngine
         public static float time;
         public static int frameCount;
         public static float deltaTime { get { return Engine.FrameStep; } }
-        public static float realtimeSinceStartup { get { return time; } }
-        public static float timeScale = 1f;
     }
 
     /// <summary>Logging to the console.</summary>
@@ -91,13 +87,9 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Values().ContainsKey(key); }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
         public static int GetInt(string key, int defaultValue = 0) { return Values().TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.Number ? (int)v.GetDouble() : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Values().TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.Number ? (float)v.GetDouble() : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Values().TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue; }
-        public static void DeleteKey(string key) { Values().Remove(key); Save(); }
-        public static void DeleteAll() { Values().Clear(); Save(); }
         public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values())); }
     }
 }

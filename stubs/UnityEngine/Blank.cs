@@ -5,36 +5,26 @@ using System;
 namespace UnityEngine
 {
     public enum QueueMode { CompleteOthers, PlayNow }
-    public enum PlayMode { StopSameLayer, StopAll }
 
     public class AnimationState { public string name; public float speed = 1f, time, normalizedTime, length; }
     public class Animation : Behaviour
     {
-        public bool isPlaying { get { return false; } }
-        public bool Play() { return true; }
         public bool Play(string animation) { return true; }
         public void Stop() { }
-        public void CrossFade(string animation) { }
         public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return new AnimationState { name = animation }; }
-        public AnimationState this[string name] { get { return new AnimationState { name = name }; } }
     }
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public float volume = 1f;
-        public bool mute, loop, isPlaying;
         public void Play() { }
         public void Stop() { }
-        public void PlayOneShot(AudioClip clip) { }
     }
     public class AudioListener : Behaviour { public static float volume = 1f; }
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get { return false; } }
         public void Play() { }
         public void Play(bool withChildren) { }
         public void Stop() { }
-        public void Stop(bool withChildren) { }
     }
     public class Renderer : Component { public bool enabled = true; public Material material = new Material(), sharedMaterial; }
     public class MeshRenderer : Renderer { }
@@ -120,14 +110,11 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 position) { return new Ray(transform.TransformPoint(new Vector3(position.x, position.y, -1000f)), transform.forward); }
     }
 
-    public static class Screen { public static int width = 960, height = 640; }
 
     public static class GUI
     {
         public static Color contentColor = Color.white;
         public static void Box(Rect position, string text) { }
-        public static bool Button(Rect position, string text) { return false; }
-        public static void Label(Rect position, string text) { }
     }
     public static class GUILayout
     {
@@ -148,11 +135,8 @@ namespace UnityEngine
     public class AndroidJavaObject : IDisposable
     {
         public AndroidJavaObject(string className, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) { return default(T); }
         public void Call(string methodName, params object[] args) { }
         public T GetStatic<T>(string fieldName) { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default(T); }
-        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-        public void CallStatic(string methodName, params object[] args) { }
         public void Dispose() { }
     }
     public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }

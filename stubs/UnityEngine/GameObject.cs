@@ -14,7 +14,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         internal GameObject(string name, bool placeInScene)
         {
@@ -24,7 +23,6 @@ namespace UnityEngine
             components.Add(t);
             if (placeInScene) Engine.AddRoot(this);
         }
-        public GameObject(string name, params Type[] types) : this(name) { foreach (Type t in types) AddComponent(t); }
 
         public Transform transform { get { return (Transform)components[0]; } }
         public GameObject gameObject { get { return this; } }
@@ -57,7 +55,6 @@ namespace UnityEngine
         }
 
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
@@ -94,11 +91,6 @@ namespace UnityEngine
                 m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value });
             }
         }
-        public void BroadcastMessage(string methodName, object value = null)
-        {
-            SendMessage(methodName, value);
-            foreach (Transform child in transform.children.ToArray()) child.gameObject.BroadcastMessage(methodName, value);
-        }
 
         /// <summary>Finds an active object by name, or by a path from a root ("Root/Child").</summary>
         public static GameObject Find(string name)
@@ -117,6 +109,5 @@ namespace UnityEngine
             }
             return Engine.AllObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) { return Engine.AllObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
     }
 }

@@ -8,11 +8,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -28,17 +25,14 @@ namespace UnityEngine
         /// <summary>The host taps the screen for the next frame: one touch that ends, and the mouse button up.</summary>
         public static void Tap(Vector2 position)
         {
-            touchList.Add(new Touch { position = position, phase = TouchPhase.Ended, tapCount = 1 });
+            touchList.Add(new Touch { position = position, phase = TouchPhase.Ended });
             mousePosition = position;
             mouseUp = true;
         }
         internal static void EndFrame() { keysDown.Clear(); touchList.Clear(); mouseUp = false; }
 
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
         public static Touch[] touches { get { return touchList.ToArray(); } }
         public static int touchCount { get { return touchList.Count; } }
         public static Touch GetTouch(int index) { return touchList[index]; }

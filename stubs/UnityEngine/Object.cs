@@ -29,7 +29,6 @@ namespace UnityEngine
         public override bool Equals(object o) { return o is Object ob ? this == ob : (o == null && destroyed); }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
-        public int GetInstanceID() { return GetHashCode(); }
 
         public static Object Instantiate(Object original) { return Prefabs.Instantiate(original); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -43,7 +42,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -74,12 +72,9 @@ namespace UnityEngine
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner?.transform; } }
         public override string name { get { return owner?.name; } set { if (owner != null) owner.name = value; } }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public Collider collider { get { return GetComponent<Collider>(); } }
-        public Animation animation { get { return GetComponent<Animation>(); } }
 
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public Component GetComponent(string type) { return owner.GetComponent(type); }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
@@ -103,7 +98,6 @@ namespace UnityEngine
                 if (owner != null && owner.activeInHierarchy && owner.inScene) Engine.SetEnabled(this, value);
             }
         }
-        public bool isActiveAndEnabled { get { return isEnabled && owner != null && owner.activeInHierarchy; } }
     }
 
     /// <summary>A script: its Awake/OnEnable/Start/Update/OnGUI/OnDisable/OnDestroy are called by the engine loop.</summary>
@@ -124,13 +118,8 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { foreach (Coroutine c in coroutines.Where(c => c.methodName == methodName)) c.done = true; }
         public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines.Where(c => c.root == routine)) c.done = true; }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     /// <summary>A data asset; Resources.Load reads its public fields from a .asset JSON file.</summary>
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
-    }
+    public class ScriptableObject : Object { }
 }

@@ -79,7 +79,5 @@ namespace UnityEngine
             o.name = path;
             return o;
         }
-
-        public static void UnloadUnusedAssets() { }
     }
 }

@@ -28,7 +28,6 @@ namespace UnityEngine
         public bool isDone { get { return true; } }
         public float progress { get { return 1f; } }
         public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
-        public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
         AssetBundle bundle;
 
         public WWW(string url) : this(url, (byte[])null, null) { }
@@ -60,7 +59,6 @@ namespace UnityEngine
             }
             HttpResponseMessage response = client.SendAsync(request).Result;
             bytes = response.Content.ReadAsByteArrayAsync().Result;
-            foreach (var h in response.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
             if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
         }
 
@@ -77,7 +75,6 @@ namespace UnityEngine
     /// <summary>A bundle placeholder: bundles are art, so Load gives blank art named as asked.</summary>
     public class AssetBundle : Object
     {
-        public Object mainAsset { get { return new GameObject(name, false); } }
         public Object Load(string name) { return Load(name, typeof(GameObject)); }
         public Object Load(string name, Type type)
         {

@@ -173,20 +173,17 @@ public class BattleTests : Scene
     }
 
     [Fact]
-    public void PigsyEatsACreepInReachShowingABaozi()
+    public void PigsyShowsABaoziWhileEating()
     {
         StartLevel();
         Unit pigsy = UnitManager.GetUnitByTypeID(10200);
+        Assert.IsType<Pigsy>(pigsy);
         Transform baozi = Scene("PigsyVisual_1(Clone)").Find("Model/Baozi");
-        Unit far = UnitManager.CreateUnit(30100);
-        Unit near = UnitManager.CreateUnit(30100);
-        near.Position = new Vector3(3, 0, 0);
+        pigsy.Animation = "eat";
         Engine.Run(0.2f);
-        Assert.Null(UnitManager.GetUnit(near.ID));
-        Assert.NotNull(UnitManager.GetUnit(far.ID));
-        Assert.Equal("eat", pigsy.Animation);
         Assert.True(baozi.gameObject.activeSelf);
-        Engine.Run(1f);
+        pigsy.Animation = "idle";
+        Engine.Run(0.2f);
         Assert.False(baozi.gameObject.activeSelf);
     }
 

@@ -61,7 +61,7 @@ public class WorldMapTests : Scene
         WorldMapPopUp ally = OpenLevel("allyModeButton", "Level1");
         Assert.True(ally.lockSprite.enabled);
         Assert.False(ally.playButton.collider.enabled);
-        Assert.Equal("Clear Ally mode to unlock Monkey King mode.", ally.lockdesc.text);
+        Assert.Equal("Clear Ally mode to unlock Wukong mode.", ally.lockdesc.text);
         Assert.Equal(new[] { true, false, false }, ally.heroIcons.Select(h => h.enabled));
         // The same popup shown again for an open mode takes taps again.
         ally.InitLevelModel(WorldMapController.selectLevelConfig, LevelModelType.HeroMode);

@@ -37,7 +37,7 @@ public static class GoogleIAB
     {
         if (sku == null || !prices.ContainsKey(sku)) { GoogleIABManager.PurchaseFailed("Item unavailable"); return; }
         if (!paying) { GoogleIABManager.PurchaseFailed("User canceled"); return; }
-        var purchase = new GooglePurchase { productId = sku, developerPayload = developerPayload, orderId = "GPA." + (++orderCount), purchaseToken = System.Guid.NewGuid().ToString("N") };
+        var purchase = new GooglePurchase { productId = sku, orderId = "GPA." + (++orderCount), purchaseToken = System.Guid.NewGuid().ToString("N") };
         owned.Add(purchase);
         string data = JsonMapper.ToJson(new Dictionary<string, object>
         {

@@ -3,7 +3,6 @@ public class GooglePurchase
 {
     public string orderId;
     public string productId;
-    public string developerPayload;
     public string purchaseToken;
 
     public override string ToString() { return "<GooglePurchase> " + productId + " " + orderId; }
