@@ -62,6 +62,12 @@ public abstract class Scene : IDisposable
         return log.ToString();
     }
 
+    /// <summary>An instantiated prefab under src/Resources, by the script its root holds.</summary>
+    protected static T StartPrefab<T>(string path) where T : Component
+    {
+        return ((GameObject)UnityEngine.Object.Instantiate(Resources.Load(path))).GetComponent<T>();
+    }
+
     /// <summary>What the host's "start" does: a scene root holding the script, its fields wired.</summary>
     protected static T Start<T>() where T : MonoBehaviour { return Engine.StartRoot(typeof(T)).GetComponent<T>(); }
 

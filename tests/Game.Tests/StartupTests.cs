@@ -13,11 +13,6 @@ public class StartupTests : Scene
         Application.platform = RuntimePlatform.LinuxPlayer;
     }
 
-    static T StartPrefab<T>(string path) where T : Component
-    {
-        return ((GameObject)Object.Instantiate(Resources.Load(path))).GetComponent<T>();
-    }
-
     /// <summary>The shipped Configuration.txt with one line changed (a null line is dropped).</summary>
     void WriteConfiguration(string line, string replacement)
     {

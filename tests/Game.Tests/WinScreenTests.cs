@@ -6,11 +6,6 @@ using Xunit;
 /// <summary>The win screen from StartPlay, the reward list, the feedback dialog and the score help.</summary>
 public class WinScreenTests : Scene
 {
-    static T Load<T>(string path) where T : Component
-    {
-        return ((GameObject)Object.Instantiate(Resources.Load(path))).GetComponent<T>();
-    }
-
     static Transform Find(Component root, string path) { return root.transform.Find(path); }
 
     [Fact]
@@ -18,7 +13,7 @@ public class WinScreenTests : Scene
     {
         WorldMapController.selectLevelConfig = new LevelConfig { levelID = 3, nextLevelID = 4 };
         int coins = TempleData.Instance.GetCoins();
-        WinDirector win = Load<WinDirector>("Profabs/Win/WinView");
+        WinDirector win = StartPrefab<WinDirector>("Profabs/Win/WinView");
         Engine.Frame();
         Assert.False(Find(win, "csWinAllyUnlockedMgr").gameObject.activeSelf);
         win.NeedShowAllyUnlockedDialog();
@@ -59,7 +54,7 @@ public class WinScreenTests : Scene
         WorldMapController.selectLevelConfig = null;
         Application.loadedLevelName = "Level_tuto";
         int coins = TempleData.Instance.GetCoins();
-        WinDirector win = Load<WinDirector>("Profabs/Win/WinView");
+        WinDirector win = StartPrefab<WinDirector>("Profabs/Win/WinView");
         ChestController.Instance.chestNum = 0;
         Engine.Frame();
 
@@ -80,7 +75,7 @@ public class WinScreenTests : Scene
     [Fact]
     public void RewardListShowsItsEntriesOneByOneThenCallsBack()
     {
-        WinRewardController list = Load<WinRewardController>("Profabs/Win/RewardList");
+        WinRewardController list = StartPrefab<WinRewardController>("Profabs/Win/RewardList");
         list.SetRewards(new List<RewardItem> {
             new RewardItem { itemName = "UI_Reward_Coins_Name_String", itemDesc = "UI_Reward_Coins_Desc_String", num = 300, atlasName = "UI_Icons", spriteName = "Coin", rarity = 2 },
             new RewardItem { itemName = "UI_Reward_Coins_Name_String", itemDesc = "UI_Reward_Coins_Desc_String", num = -1, atlasName = "UI_Icons", spriteName = "Coin", rarity = 5 } });
@@ -108,12 +103,12 @@ public class WinScreenTests : Scene
     [Fact]
     public void FeedBackDialogPutsOneItemOrTenInTheirGridAndClosesWithEveryCallback()
     {
-        FeedBackDialogCtrl one = Load<FeedBackDialogCtrl>("Profabs/Win/FeedBackDialog");
+        FeedBackDialogCtrl one = StartPrefab<FeedBackDialogCtrl>("Profabs/Win/FeedBackDialog");
         one.SetItems(new List<FeedBackItem> { new FeedBackItem { title = "Potion", description = "x1", spriteName = "Potion", rarity = 3 } }, null);
         Assert.Equal("x1", Find(one, "csGrid1/000/label_Num").GetComponent<UILabel>().text);
         Assert.Equal(0, Find(one, "csGrid10").childCount);
 
-        FeedBackDialogCtrl ten = Load<FeedBackDialogCtrl>("Profabs/Win/FeedBackDialog");
+        FeedBackDialogCtrl ten = StartPrefab<FeedBackDialogCtrl>("Profabs/Win/FeedBackDialog");
         PopupLayer.Instance.PopupModelView(ten.transform);
         var items = new List<FeedBackItem>();
         for (int i = 0; i < 10; i++) items.Add(new FeedBackItem { title = "Ally " + i, description = "1", spriteName = "Ally" + i, rarity = 4, isAlly = i == 9 });
@@ -137,7 +132,7 @@ public class WinScreenTests : Scene
     [Fact]
     public void ScoreRulesShowOnlyWhileTheHelpButtonIsPressed()
     {
-        WinDirector win = Load<WinDirector>("Profabs/Win/WinView");
+        WinDirector win = StartPrefab<WinDirector>("Profabs/Win/WinView");
         Engine.Frame();
         GameObject button = Find(win, "ScoreHelp/gobj_HelpButton").gameObject, rules = Find(win, "ScoreHelp/gobj_RuleWindow").gameObject;
         Assert.False(rules.activeSelf);
@@ -150,7 +145,7 @@ public class WinScreenTests : Scene
     [Fact]
     public void LotusesStopAtTheSpritesTheyHave()
     {
-        var lotuses = Find(Load<WinDirector>("Profabs/Win/WinView"), "csLotusesCtrl").GetComponent<WinLotusesCtrl>();
+        var lotuses = Find(StartPrefab<WinDirector>("Profabs/Win/WinView"), "csLotusesCtrl").GetComponent<WinLotusesCtrl>();
         lotuses.lotusSprites = new[] { lotuses.lotusSprites[0] };
         bool finished = false;
         lotuses.ShowLotuses(3, () => finished = true);
