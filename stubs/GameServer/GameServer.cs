@@ -4,9 +4,11 @@
 //   /session?channel_id=&mac=       a new session
 //   /order?session_id=&server_id=   a new order id, for a live session
 //   /pay?session_id=&server_id=&receipt_data=&order_id=&product_id=&receipt_idx=
-//                                   the receipt check: ret 1 once for an order it issued and a receipt for
-//                                   that product; 2 a receipt or order already paid, 3 an order it never
-//                                   issued, 4 a receipt for another product
+//                                   the receipt check. It answers unpaid: the store took no payment, so every
+//                                   receipt is refused with 4, unless a test's own call (PayForTests, visible
+//                                   to the tests only) makes it pay. Then ret 1 once for an order it issued and
+//                                   a receipt for that product; 2 a receipt or order already paid, 3 an order
+//                                   it never issued, 4 a receipt for another product
 //   /iapconf/<version>/<cooperator> the products on sale for the cooperator
 // The friend calls (POST fields come as a form body):
 //   /user/register      udid, nickname: a player joins (a nickname belongs to one udid)
@@ -54,6 +56,10 @@ public class GameServer
     /// <summary>The version check's state: the newest version, the oldest one still allowed, a notice, maintenance.</summary>
     public string LatestVersion = "1.0.0", OldestVersion = "1.0.0", Notice;
     public bool Maintenance;
+    bool paying;
+
+    /// <summary>Only the tests may make the store have taken the payment that a receipt tells of.</summary>
+    internal void PayForTests(bool pay) { paying = pay; }
 
     public GameServer(int port)
     {
@@ -226,6 +232,7 @@ public class GameServer
     int CheckReceipt(NameValueCollection q)
     {
         if (!sessions.ContainsKey(Require(q, "session_id"))) throw new Exception("no such session");
+        if (!paying) return 4;
         string order = Require(q, "order_id");
         if (!orders.Contains(order)) return 3;
         using (JsonDocument receipt = JsonDocument.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(Require(q, "receipt_data")))))

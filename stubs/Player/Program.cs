@@ -1,7 +1,7 @@
 // The host example: what the Unity player does with a scene. It makes one scene root per argument
 // (a GameObject holding that script, or an instantiated prefab named as the prefab, as a scene names it),
 // runs frames and reads commands:
-// wait <seconds> | start <Class|prefab:path> | click <object> | send <object> <method> [<arg> ...]
+// wait <seconds> | start <Class|prefab:path> | click <object> | press <object> <true|false> | send <object> <method> [<arg> ...]
 // | key <KeyCode> | tap <x> <y> | accel <x> <y> <z> | dump [<object>] | quit
 // Options: --persistent <dir>, --platform <RuntimePlatform>, --language <SystemLanguage>.
 using System;
@@ -48,6 +48,7 @@ static class Program
             case "wait": Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
             case "start": Start(words[1]); Engine.Frame(); break;
             case "click": Find(words[1], true).SendMessage("OnClick"); Engine.Frame(); break;
+            case "press": Find(words[1], true).SendMessage("OnPress", bool.Parse(words[2])); Engine.Frame(); break;
             case "send": Send(Find(words[1], false), words[2], words.Skip(3).ToArray()); Engine.Frame(); break;
             case "key": Input.PressKey(Enum.Parse<KeyCode>(words[1])); Engine.Frame(); break;
             case "tap": Input.Tap(new Vector2(float.Parse(words[1]), float.Parse(words[2]))); Engine.Frame(); break;

@@ -99,6 +99,7 @@ public class StoreTests : Scene, IDisposable
         Assert.Equal(0, TempleData.Instance.GetGems());
 
         GoogleIAB.PayForTests(true);
+        server.PayForTests(true);
         StoreManager.Instance.PurchaseItem(7);
         Engine.Run(0.3f);
         Assert.Equal(330 + 330, TempleData.Instance.GetGems());
@@ -111,10 +112,28 @@ public class StoreTests : Scene, IDisposable
     }
 
     [Fact]
+    public void AReceiptTheServerRefusesCreditsNothingAndDropsItsOrder()
+    {
+        OpenGemStore();
+        StoreManager.Instance.PurchaseItem(7);
+        Engine.Run(0.3f);
+        DataBaseManager.instance.OpenDB();
+        string[] order = DataBaseManager.instance.SelectAllOrders().Single();
+        DataBaseManager.instance.CloseDB();
+        ServerManager.Instance.ValidatingReceipts("{\"productId\":\"gems_330\",\"orderId\":\"FAKE1\"}", order[2], "gems_330", order[0]);
+        Engine.Run(0.3f);
+        Assert.Equal(0, TempleData.Instance.GetGems());
+        DataBaseManager.instance.OpenDB();
+        Assert.Empty(DataBaseManager.instance.SelectAllOrders());
+        DataBaseManager.instance.CloseDB();
+    }
+
+    [Fact]
     public void RemovingAdsIsBoughtAndAServerDownCreditsNothing()
     {
         OpenGemStore();
         GoogleIAB.PayForTests(true);
+        server.PayForTests(true);
         Find("GemPage").GetComponent<StoreBuyGems>().BuyGemsRemoveAd();
         Engine.Run(0.3f);
         Assert.Equal(1, PlayerPrefs.GetInt("RemoveAd"));
@@ -130,6 +149,7 @@ public class StoreTests : Scene, IDisposable
     public void AGiftBagReceiptLeftWithoutOrderIsRetriedOnTheWorldMapAfterANetworkError()
     {
         OpenGemStore();
+        server.PayForTests(true);
         PlayerPrefs.SetString("LimitedGiftBagJsonData", "{\"data\":[[{\"type\":2,\"id\":0,\"num\":100},{\"type\":3,\"id\":0,\"num\":5}]]}");
         string receipt = "{\"packageName\":\"com.game\",\"orderId\":\"GPA.7\",\"productId\":\"gift_bag\",\"developerPayload\":\"o0\"}";
         DataBaseManager.instance.OpenDB();
