@@ -13,6 +13,13 @@ public class StoreTests : Scene, IDisposable
     static GameObject Find(string path) { return Engine.AllObjects().First(g => Path(g).EndsWith("/" + path)); }
     static void Click(string path) { Engine.Frame(); Find(path).SendMessage("OnClick"); Engine.Frame(); }
     static bool Shown(string path) { return Find(path).activeInHierarchy; }
+    static string[][] Orders()
+    {
+        DataBaseManager.instance.OpenDB();
+        string[][] orders = DataBaseManager.instance.SelectAllOrders();
+        DataBaseManager.instance.CloseDB();
+        return orders;
+    }
 
     void StartServer(string cooperator)
     {
@@ -117,15 +124,11 @@ public class StoreTests : Scene, IDisposable
         OpenGemStore();
         StoreManager.Instance.PurchaseItem(7);
         Engine.Run(0.3f);
-        DataBaseManager.instance.OpenDB();
-        string[] order = DataBaseManager.instance.SelectAllOrders().Single();
-        DataBaseManager.instance.CloseDB();
+        string[] order = Orders().Single();
         ServerManager.Instance.ValidatingReceipts("{\"productId\":\"gems_330\",\"orderId\":\"FAKE1\"}", order[2], "gems_330", order[0]);
         Engine.Run(0.3f);
         Assert.Equal(0, TempleData.Instance.GetGems());
-        DataBaseManager.instance.OpenDB();
-        Assert.Empty(DataBaseManager.instance.SelectAllOrders());
-        DataBaseManager.instance.CloseDB();
+        Assert.Empty(Orders());
     }
 
     [Fact]
@@ -164,8 +167,6 @@ public class StoreTests : Scene, IDisposable
         ServerManager.Instance.initCenterServerToMsg.get_pay_call_url = pay;
         Engine.Run(31f);
         Assert.Equal(new[] { 100, 5, 1 }, new[] { TempleData.Instance.GetCoins(), TempleData.Instance.GetGems(), PlayerPrefs.GetInt("HasLimitedGiftBagBought") });
-        DataBaseManager.instance.OpenDB();
-        Assert.Empty(DataBaseManager.instance.SelectAllOrders());
-        DataBaseManager.instance.CloseDB();
+        Assert.Empty(Orders());
     }
 }
