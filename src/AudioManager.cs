@@ -23,8 +23,8 @@ public class AudioManager {
 			AudioAdjustment adjustment = new AudioAdjustment();
 			adjustment.id = int.Parse(vals[0]);
 			adjustment.sourceID = vals[1];
-			adjustment.volume = float.Parse(vals[2]);
-			adjustment.time = float.Parse(vals[3]);
+			adjustment.volume = float.Parse(vals[2], System.Globalization.CultureInfo.InvariantCulture);
+			adjustment.time = float.Parse(vals[3], System.Globalization.CultureInfo.InvariantCulture);
 			adjustments.Add(adjustment);
 		});
 	}

@@ -74,7 +74,7 @@ public class CollisionLayers : ScriptableObject {
 				layerList.Add(layer);
 				layerNameList.Add(layer.name);
 			} else {
-				OutLog.Instance.LogError("Duplicated layer " + layer);
+				OutLog.Instance.LogError("Duplicated layer " + layer.name);
 			}
 		}
 		layerInfos = layerList.ToArray();

@@ -49,9 +49,11 @@ public class DataBaseManager
 
     public delegate void TableCreateDelegate(string tname);
 
+    private DbAccess.tabUpDel tableChanged;
+
     /// <summary>
     /// Creates the database path and registers a handler on the shared DbAccess.delg table-change
-    /// event. Each construction adds one more handler, and nothing here removes an earlier one.
+    /// event; ToNULL removes it again.
     /// </summary>
     private DataBaseManager()
     {
@@ -61,7 +63,7 @@ public class DataBaseManager
         // The handler routes a table event to the delegates registered for that table with
         // AddTbDgl. It returns false for a null or empty table name or a table with no
         // registrations, and true otherwise.
-        DbAccess.delg += (string tb, int type) =>
+        tableChanged = (string tb, int type) =>
         {
             if (tb == null || tb == string.Empty) return false;
             List<DbAccess.tabUpDel> del=null;
@@ -81,6 +83,7 @@ public class DataBaseManager
             }
             return ret;
         };
+        DbAccess.delg += tableChanged;
     }
     bool noOkdgl(string tn,int type )
     {
@@ -113,8 +116,8 @@ public class DataBaseManager
         }
     }
     /// <summary>
-    /// Lazily created single instance. Calling ToNULL makes the next access build a new instance,
-    /// whose constructor subscribes another handler to DbAccess.delg.
+    /// Lazily created single instance. Calling ToNULL drops it with its DbAccess.delg handler, and
+    /// the next access builds a new one.
     /// </summary>
     public static DataBaseManager instance
     {
@@ -130,6 +133,10 @@ public class DataBaseManager
 
     public static void ToNULL()
     {
+        if (ins != null)
+        {
+            DbAccess.delg -= ins.tableChanged;
+        }
         ins = null;
     }
 
@@ -345,8 +352,8 @@ public class DataBaseManager
 
             p.finishGems = (b.costGem);
             // The duration is indexed by friend count minus one. With two friends, this is
-            // time_list[1].
-            p.costTotalTime = b.time_list[(p.prayDic.Count - 1)];
+            // time_list[1]; a prayer saved with no friends yet takes time_list[0].
+            p.costTotalTime = b.time_list[Math.Max(0, p.prayDic.Count - 1)];
             
             prayModels.Add(p);
         }
@@ -847,6 +854,11 @@ public class DataBaseManager
             var datas = databaseTableDataSet[tableName];
             int count = datas.Count;
             string[] columnValues = new string[tc.fields.Count];
+            string[] parameters = new string[tc.fields.Count];
+            for (int j = 0; j < parameters.Length; ++j)
+            {
+                parameters[j] = "@" + j;
+            }
             for (int i = 0; i < count; i++)
             {
                 // Every column starts as "0", so new fields absent from the old data are filled
@@ -860,21 +872,13 @@ public class DataBaseManager
                     int findIndex = Array.IndexOf(DTfields, key);
                     if (findIndex >= 0)
                     {
-                        if (DTfieldsTypes[findIndex].ToLower() == "string")
-                        {
-                            //SQLite的特殊处理是因为：insert时在至少非空字段后面的字段可以不写； 
-                            //之前因为少写了对该字段的强制插入的‘’双引号 导致读取相应字段后为空的错误
-                            //SQLite的特别之处：当非空字段没有默认值时，判断字段属性给出适当的默认值：字符型为”“，int、char和boolean型为0；
-                            columnValues[findIndex] = "'" + datas[i][key] + "'";
-                        }
-                        else
-                        {
-                            columnValues[findIndex] = datas[i][key];
-                        }
+                        // Every value is bound as a parameter, so text such as a name with an
+                        // apostrophe goes back as it was; the column's type converts numbers.
+                        columnValues[findIndex] = datas[i][key];
                     }
 
                 }
-                db.InsertInto(tableName, columnValues);
+                db.ExecuteQuery("INSERT INTO " + tableName + " VALUES (" + string.Join(", ", parameters) + ")", columnValues);
                 SqliteDataReader reader = db.ExecuteQuery("SELECT * FROM " + tableName + " WHERE rowid = last_insert_rowid()");
                 string sig = UserDataUpdater.instance.CalcSigString(reader, UUID.getUUID());
                 if (sig != null)

@@ -89,14 +89,6 @@ public class DbAccess
         return ExecuteQuery("DROP TABLE " + tableName);
     }
 
-    /// <summary>
-    /// Inserts one row; the values are SQL literals already (text quoted by the caller).
-    /// </summary>
-    public SqliteDataReader InsertInto(string tableName, string[] values)
-    {
-        return ExecuteQuery("INSERT INTO " + tableName + " VALUES (" + string.Join(", ", values) + ")");
-    }
-
     private void CloseReaders()
     {
         foreach (SqliteDataReader reader in readers)

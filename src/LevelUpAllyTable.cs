@@ -81,7 +81,7 @@ public class LevelUpAllyTable : TableBase
         float[] fs = new float[ss.Length];
         for (int i = 0; i < ss.Length; i++)
         {
-            fs[i] = float.Parse(ss[i]);
+            fs[i] = float.Parse(ss[i], System.Globalization.CultureInfo.InvariantCulture);
         }
         return fs;
     }
@@ -176,8 +176,8 @@ public class LevelUpAllyTable : TableBase
                         // The name has to match a PropertyType member exactly, otherwise the parse
                         // throws and the row is skipped.
                         property.type = (LevelUpProperty.PropertyType)System.Enum.Parse(typeof(LevelUpProperty.PropertyType), vals[i]);
-                        property.basicValue = float.Parse(vals[i + 1]);
-                        property.basicGrow = float.Parse(vals[i + 2]);
+                        property.basicValue = float.Parse(vals[i + 1], System.Globalization.CultureInfo.InvariantCulture);
+                        property.basicGrow = float.Parse(vals[i + 2], System.Globalization.CultureInfo.InvariantCulture);
                         property.growZoomByStar = ToFloatArray(vals[i + 3]);
 
                         table.propertyList.Add(property);

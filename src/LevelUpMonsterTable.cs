@@ -65,7 +65,7 @@ public class LevelUpMonsterTable : TableBase
         float[] numArray = new float[strArray.Length];
         for (int i = 0; i < strArray.Length; i++)
         {
-            numArray[i] = float.Parse(strArray[i]);
+            numArray[i] = float.Parse(strArray[i], System.Globalization.CultureInfo.InvariantCulture);
         }
         return numArray;
     }
@@ -107,8 +107,8 @@ public class LevelUpMonsterTable : TableBase
                             // The name cell must match an enum member exactly, case-sensitive, or
                             // the row fails.
                             prop.type = (LevelUpProperty.PropertyType) Enum.Parse(typeof(LevelUpProperty.PropertyType), strArray[i], false);
-                            prop.basicValue = float.Parse(strArray[i + 1]);
-                            prop.basicGrow = float.Parse(strArray[i + 2]);
+                            prop.basicValue = float.Parse(strArray[i + 1], System.Globalization.CultureInfo.InvariantCulture);
+                            prop.basicGrow = float.Parse(strArray[i + 2], System.Globalization.CultureInfo.InvariantCulture);
                             prop.growZoomByStar = this.ToFloatArray(strArray[i + 3]);
                             item.propertyList.Add(prop);
                         }

@@ -339,8 +339,8 @@ public class LoadAssetBundle : MonoBehaviour
 				Debug.Break ();
 			}
 
-			// If the bundle is null, Debug.Break does not stop execution and this call throws.
-			UnityEngine.Object o = ab.Load (objName);
+			// Debug.Break does not stop execution: a bundle that failed to load gives onComplete null.
+			UnityEngine.Object o = ab != null ? ab.Load (objName) : null;
             
 			if (onComplete != null) {
 				onComplete (o);
@@ -352,7 +352,9 @@ public class LoadAssetBundle : MonoBehaviour
 
 			// Unload(false) frees the bundle but keeps objects already loaded from it, so the
 			// object passed to onComplete stays valid.
-			ab.Unload (false);
+			if (ab != null) {
+				ab.Unload (false);
+			}
 		}
 	}
 
@@ -404,7 +406,7 @@ public class LoadAssetBundle : MonoBehaviour
 				Debug.Break ();
 			}
             
-			UnityEngine.Object o = ab.Load (objName);
+			UnityEngine.Object o = ab != null ? ab.Load (objName) : null;
             
 			if (onComplete != null) {
 				onComplete (o);
@@ -414,7 +416,9 @@ public class LoadAssetBundle : MonoBehaviour
 				onProgressChange (1);
 			}
 
-			ab.Unload (false);
+			if (ab != null) {
+				ab.Unload (false);
+			}
 		}
 	}
 	#endregion //方式二：异步加载Unity4中的AssetBundle

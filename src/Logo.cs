@@ -29,6 +29,10 @@ public class Logo : MonoBehaviour {
         {
             yield return 1;
         }
+        if (TempleData.Instance.configINI == null)
+        {
+            yield break;
+        }
 
         // Order matters: cooperatorID is set in InitServerUrlConfiguration and checked below for
         // Adjust.
@@ -115,8 +119,8 @@ public class Logo : MonoBehaviour {
     private void OnINIReadComplete(object o)
     {
         INIData ini = o as INIData;
-        // A failed read is only logged; step still advances and the null config is stored, so
-        // later reads from it fail.
+        // A failed read is logged; step still advances with the null config stored, and the
+        // start-up stops there.
         if (ini == null)
         {
             OutLog.Instance.printf("Load ini failed !");

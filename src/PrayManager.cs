@@ -14,6 +14,7 @@ public class PrayManager : MonoBehaviour
     public List<PrayPlayer> prayPlayersList = new List<PrayPlayer>();                                            //祈福玩家排序列表
     public List<BombView1> bombView1List = new List<BombView1>();                                                //需要更改炸弹图片的界面列表
     public Dictionary<int, Dictionary<string, PrayPlayer>> bombViewPlayersDic = new Dictionary<int, Dictionary<string, PrayPlayer>>();//祈福炸弹界面需要绘制的玩家
+    private HashSet<string> countingDownIds = new HashSet<string>();
 
  
     public void SortPrayPlayersList()
@@ -94,10 +95,9 @@ public class PrayManager : MonoBehaviour
                 {
                     TempFreePrayersDic.Add(partPrayPlayer.id, partPrayPlayer);
                 }
-                // Runs for every friend with time left, not just those placed above, and a new
-                // countdown starts on every call, so repeated updates run several countdowns for
-                // one friend.
-                if (partPrayPlayer.remainTime > 0)
+                // Runs for every friend with time left, not just those placed above; a friend
+                // already counting down keeps the one countdown.
+                if (partPrayPlayer.remainTime > 0 && countingDownIds.Add(partPrayPlayer.id))
                     StartCoroutine(ComputingRemainTime(partPrayPlayer.id));
             }
 
@@ -139,6 +139,7 @@ public class PrayManager : MonoBehaviour
             prayPlayersDic[tempPlayerID].remainTime = Convert.ToInt32(remainTime.TotalSeconds);                  //更新每朋友祈福后的时间
             yield return new WaitForSeconds(1);                                                                   //等待1000毫秒
         }
+        countingDownIds.Remove(tempPlayerID);
     }
 
     private void CopyPrayPlayeToOther(PrayPlayer initPrayPlayer, PrayPlayer targetPrayPlayer)

@@ -21,10 +21,9 @@ public class SceneSwitchFunction : MonoBehaviour
 
 	private IEnumerator DoSceneSwitch()
 	{
-		if( delayFrames > 0) {
-			// Yielding an int waits exactly one frame whatever its value, so any delayFrames above
-			// 0 gives a single frame.
-			yield return delayFrames;
+		// One frame for each of delayFrames.
+		for( int i = 0; i < delayFrames; i++) {
+			yield return null;
 		}
 
 		if( delayTime > 0f) {

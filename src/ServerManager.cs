@@ -302,7 +302,7 @@ public class ServerManager : MonoBehaviour
 		}
 		Debug.Log("status" + status);
 		Debug.Log("text" + text);
-		if (Messenger.eventTable.ContainsKey ("BuyLimitedGiftBagFail")) 
+		if (status != null && Messenger.eventTable.ContainsKey ("BuyLimitedGiftBagFail")) 
 		{
 			Messenger.Broadcast ("BuyLimitedGiftBagFail");
 		}
@@ -457,7 +457,7 @@ public class ServerManager : MonoBehaviour
 				TempleData.Instance.BuyGemsLog (storeItemDefault.itemNum);
 			}
 
-			if (!isResupplyOrder) 
+			if (!isResupplyOrder && store != null) 
 			{
 				StoreManager.Instance.SetStoreItems(store.storeItemListTb);
 			}

@@ -123,6 +123,11 @@ public class ShowVideoControl : MonoBehaviour {
 	public void OnBtClick(){
 		if (ServerManager.cooperatorID == "2") 
 		{
+			// Removed first, so pressing again does not add the handlers twice.
+			FyberManagerControl.Instance.sponsorPayPlugin.OnBrandEngageRequestResponseReceived -= OnSPBrandEngageResponseReceived;
+			FyberManagerControl.Instance.sponsorPayPlugin.OnBrandEngageRequestErrorReceived -= OnSPBrandEngageErrorReceived;
+			FyberManagerControl.Instance.sponsorPayPlugin.OnBrandEngageResultReceived -= OnMBEResultReceived;
+			FyberManagerControl.Instance.sponsorPayPlugin.OnSuccessfulCurrencyRequestReceived -= OnSuccessfulCurrencyRequestReceived;
 			FyberManagerControl.Instance.sponsorPayPlugin.OnBrandEngageRequestResponseReceived += OnSPBrandEngageResponseReceived;
 			FyberManagerControl.Instance.sponsorPayPlugin.OnBrandEngageRequestErrorReceived += OnSPBrandEngageErrorReceived;
 			FyberManagerControl.Instance.sponsorPayPlugin.OnBrandEngageResultReceived += OnMBEResultReceived;

@@ -49,7 +49,6 @@ public class SkillAndResourceTable
 					// even when a cell is blank.
 					string[] param = line.Split(new string[]{"\t"},System.StringSplitOptions.None);
 					
-					isFirstLine = false;
 					if(isFirstLine)
 					{
 					isFirstLine = false;

@@ -112,7 +112,7 @@ public class StoreBuyGems : MonoBehaviour {
     /// <summary>
     /// Fetches the product id list for the current cooperator, then starts the Google Play setup.
     /// The 10-second wait starts first. It only marks the request failed if priceState is still
-    /// Requesting when it ends.
+    /// Requesting when it ends, as it is when the list could not be fetched.
     /// </summary>
     IEnumerator GetIAPConfFromServer()
     {
@@ -120,7 +120,8 @@ public class StoreBuyGems : MonoBehaviour {
         var www = new WWW(ServerManager.getIAPConfUrl);
         yield return www;
 
-        if (ServerManager.cooperatorID == "2")
+        // Without an answer no ids are read, and the products are asked for all the same.
+        if (string.IsNullOrEmpty(www.error) && ServerManager.cooperatorID == "2")
         {
             Deserializer deserializer = new Deserializer();
             GetIAPConfFromServerData gisiData = deserializer.Deserialize<GetIAPConfFromServerData>(www.text);
@@ -141,7 +142,7 @@ public class StoreBuyGems : MonoBehaviour {
                 }
             }
         }
-        else if (ServerManager.cooperatorID == "5")
+        else if (string.IsNullOrEmpty(www.error) && ServerManager.cooperatorID == "5")
         {
             Deserializer deserializer = new Deserializer();
             IAPINFO info = deserializer.Deserialize<IAPINFO>(www.text);
@@ -434,8 +435,9 @@ public class StoreBuyGems : MonoBehaviour {
         char[] price = currRequestItem.priceString.ToCharArray();
         // Everything before the first digit is taken as the currency code, and the rest is parsed
         // as the price. For example, "$4.99" gives code "$" and price 4.99. With no digit,
-        // charIndex stays 0, the code is empty and the whole string goes to float.Parse.
-        // float.Parse uses the current culture and throws on text it cannot read.
+        // charIndex stays 0, the code is empty and the whole string is read as the price, in the
+        // device's culture with its grouping and currency symbol ("4,99 €"); text it cannot read
+        // gives price 0 and the purchase goes on.
         int charIndex = 0;
         for (int i = 0; i < price.Length; i++)
         {
@@ -447,7 +449,7 @@ public class StoreBuyGems : MonoBehaviour {
         }
         Debug.Log(charIndex + "-----------index");
         storeitem_code = currRequestItem.priceString.Substring(0, charIndex);
-        storeitem_price = float.Parse(currRequestItem.priceString.Substring(charIndex));
+        float.TryParse(currRequestItem.priceString.Substring(charIndex), System.Globalization.NumberStyles.Currency, System.Globalization.CultureInfo.CurrentCulture, out storeitem_price);
 
         // Holds bool.ToString(), so it is "True" or "False". CreateOrderCallBack compares against
         // "True".

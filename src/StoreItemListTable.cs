@@ -138,7 +138,7 @@ public class StoreItemListTable
 	
 	/// <summary>
 	/// Overwrites costNum and the currency of the live copy only. float.Parse throws if the price
-	/// string is not a number in the current culture.
+	/// string is not a number with a '.' decimal point.
 	/// </summary>
 	public bool RefreshItem(int positionID, StoreKitProduct skProduct)
 	{
@@ -147,9 +147,8 @@ public class StoreItemListTable
 		{
 			return false;
 		}
-		// The parse uses the device culture, so a price like "0,99" can fail or be read
-		// differently.
-		data.costNum = float.Parse(skProduct.price);
+		// The store gives the price as a plain number, read the same whatever the device culture.
+		data.costNum = float.Parse(skProduct.price, System.Globalization.CultureInfo.InvariantCulture);
 		data.currencyCode = skProduct.currencyCode;
 		data.currencySymbol = skProduct.currencySymbol;
 		return true;
@@ -199,7 +198,7 @@ public class StoreItemListTable
 					curLine.itemSpriteName = divString[6];
 					curLine.itemNum = int.Parse(divString[7]);			
 					curLine.costName = divString[8];		
-					curLine.costNum = float.Parse(divString[9]);		
+					curLine.costNum = float.Parse(divString[9], System.Globalization.CultureInfo.InvariantCulture);		
 					curLine.IAPID = divString[10];		
 					curLine.costSpriteName = divString[11];
 					//新添加

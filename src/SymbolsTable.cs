@@ -44,7 +44,6 @@ public class SymbolsTable
 				try{
 					string[] param = line.Split(new string[]{"\t"},System.StringSplitOptions.None);
 					
-					isFirstLine = false;
 					if(isFirstLine)
 					{
 					isFirstLine = false;

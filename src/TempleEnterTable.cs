@@ -56,7 +56,6 @@ public class TempleEnterTable : TableBase
 					// a line.
 					if(param.Length == 0)
 						continue;
-					isFirstLine = false;
 					if(isFirstLine)
 					{
 					isFirstLine = false;

@@ -59,7 +59,6 @@ public class TempleItemTable : TableBase
 				    OutLog.Instance.Log("length" + param.Length);
 					if(param.Length == 0)
 						continue;
-					isFirstLine = false;
 					if(isFirstLine)
 					{
 					isFirstLine = false;

@@ -46,28 +46,25 @@ public class TipsTable : TableBase
                     string[] param = line.Split(new string[] { "\t" }, System.StringSplitOptions.None);
 					
 
-                    isFirstLine = false;
                     if (isFirstLine)
                     {
                         isFirstLine = false;
                         continue;
                     }
 
-                    // The id is the count of lines read so far. Column 0 is ignored and the
-                    // content comes from column 1.
+                    // The id is the count of tips read so far, so ids stay contiguous past a bad
+                    // line. Column 0 is ignored and the content comes from column 1.
                     monster.tipID = count;
                     monster.tipContent = param[1];
                     
 
                     alltableDic.Add(monster.tipID, monster);
+                    count++;
                 }
                 catch
                 {
                     OutLog.Instance.LogError(tableName + " has exception Id" + monster.tipID);
                 }
-				
-				// This runs after a failed row too, so a bad line still uses up an id.
-				count++;
             }
         }
     }

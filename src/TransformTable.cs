@@ -142,7 +142,6 @@ public class TransformTable
 				try{
 					string[] param = line.Split(new string[]{"\t"},System.StringSplitOptions.None);
 					
-					isFirstLine = false;
 					if(isFirstLine)
 					{
 					isFirstLine = false;
@@ -175,9 +174,9 @@ public class TransformTable
 					
 					tablecell.unlockLevel = int.Parse(param[17]);
 					
-					tablecell.trans_x = float.Parse(param[18]);
-					tablecell.trans_y = float.Parse(param[19]);
-					tablecell.trans_z = float.Parse(param[20]);
+					tablecell.trans_x = float.Parse(param[18], System.Globalization.CultureInfo.InvariantCulture);
+					tablecell.trans_y = float.Parse(param[19], System.Globalization.CultureInfo.InvariantCulture);
+					tablecell.trans_z = float.Parse(param[20], System.Globalization.CultureInfo.InvariantCulture);
 					
 					// A missing monster throws here, and the whole row is dropped in the catch.
 					Monster monster = monsterTable.GetMonsterByid(tablecell.monsterID);

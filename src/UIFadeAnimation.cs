@@ -44,9 +44,9 @@ public class UIFadeAnimation : MonoBehaviour
 	void Start ()
 	{
 		if( auto_FadeOnStart) {
-			// A saved type of Out sends true, so "Out" starts the in-animation with PlayAnim's
-			// fadeIn set; any other type, including In, sends false.
-			PlayAnim( auto_FadeType == AnimState.Out, auto_FadeAtOnce);
+			// A saved type of In plays the fade in; any other type, including Out, plays the fade
+			// out.
+			PlayAnim( auto_FadeType == AnimState.In, auto_FadeAtOnce);
 		}
 	}
 	

@@ -18,8 +18,9 @@ public class UnitVisual : MonoBehaviour {
 	protected void Start () {
 		isoAnim = GetComponent<IsoAnimation>();
 
-		// Each decal prefab is cloned so every unit owns its own instance; entries with a null
-		// decal or zero mask keep their original reference and are skipped here.
+		// Each decal prefab is cloned so every unit owns its own instance; an entry with a null
+		// decal or zero mask is left with no decal, so neither Update nor OnDestroy touches the
+		// shared prefab.
 		foreach (MoveVisualInfo modifier in moveModifiers) {
 			if (modifier.decalRender == null) {
 				OutLog.Instance.LogError("Unit visual " + typeID + " have null decal object");
@@ -29,6 +30,7 @@ public class UnitVisual : MonoBehaviour {
 			// A zero mask can never match a position, so cloning its decal would be wasted.
 			if (modifier.showMask == 0) {
 				OutLog.Instance.LogError("Unit visual " + typeID + " decal layer's show mask is 0. The decal will never show up");
+				modifier.decalRender = null;
 				continue;
 			}
 
@@ -73,6 +75,9 @@ public class UnitVisual : MonoBehaviour {
 		// Change show decal and animation in every move VisualInfo
 		foreach(MoveVisualInfo modifier in moveModifiers)
 		{
+			if (modifier.decalRender == null) {
+				continue;
+			}
 			// Only the first modifier whose mask fits the current position shows its decal, so
 			// list order sets priority.
 			modifier.decalRender.enabled = (!decalShowed && PathFind.IsPositionValide(v2, modifier.showMask));
@@ -106,7 +111,7 @@ public class UnitVisual : MonoBehaviour {
 		
 		// The newest buff colour wins; with no colour buffs the white base entry is used.
 		Color color = buffColorStack[buffColorStack.Count - 1];
-		if (isoRenderer.CurColor != color) {
+		if (isoRenderer != null && isoRenderer.CurColor != color) {
 			isoRenderer.CurColor = color;
 		}
 	}

@@ -53,7 +53,6 @@ public class UnitVisualListTable : TableBase
                     }
                     string[] param = line.Split(new string[] { "\t" }, System.StringSplitOptions.None);
 
-                    isFirstLine = false;
                     if (isFirstLine)
                     {
                         isFirstLine = false;

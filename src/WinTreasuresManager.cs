@@ -31,13 +31,16 @@ public class WinTreasuresManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Debug shortcuts for showing one, two or three chests.
+        // Debug shortcuts for showing one, two or three chests, in the editor only: each one
+        // credits the chests' coins.
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.I))
             ShowTreasures(1);
         if (Input.GetKeyDown(KeyCode.O))
             ShowTreasures(2);
         if (Input.GetKeyDown(KeyCode.P))
             ShowTreasures(3);
+#endif
 
 
     }
@@ -59,8 +62,8 @@ public class WinTreasuresManager : MonoBehaviour
         }
         TempleData.Instance.AddResource(StoreType.Coin, coinsNum, true);
 
-        // The background fades in only the first time this component shows chests; later calls do
-        // not fade it again.
+        // The background fades in when no chests are showing yet; it fades out again, and the count
+        // starts over, when the chests are hidden.
         if (treasureShowCount == 0)
             FadeBG(true);
         treasureShowCount++;
@@ -125,6 +128,7 @@ public class WinTreasuresManager : MonoBehaviour
         }
 
         FadeBG(false);
+        treasureShowCount = 0;
         yield return new WaitForSeconds(0.3f);
         taskDone = true;
     }

@@ -219,7 +219,7 @@ public class WorldMapPopUp : MonoBehaviour
         {
             modelNumLabel.text = string.Empty;
 
-            if (levelModel == LevelModelType.AllyMode)
+            if (levelModel == LevelModelType.HeroMode)
             {
                 nameLabel.text = TextLocalization.GetText("UI_Mode_Few_Ally_Title_String");
             }

@@ -89,6 +89,13 @@ public class BattleTests : Scene
         Assert.Equal(Color.white, visual.CurColor);
         Engine.Run(0.6f);
         Assert.Null(visual.transform.Find("Freeze(Clone)"));
+
+        // A visual with no renderer of its own and a move decal missing still follows its unit.
+        var plain = new GameObject("PlainVisual").AddComponent<UnitVisual>();
+        plain.unit = wukong;
+        plain.moveModifiers = new List<MoveVisualInfo> { new MoveVisualInfo { showMask = 1 } };
+        Assert.DoesNotContain("Exception", Console(() => Engine.Run(0.1f)));
+        Near(wukong.Position, plain.transform.position);
     }
 
     [Fact]

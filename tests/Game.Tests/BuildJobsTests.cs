@@ -63,6 +63,13 @@ public class BuildJobsTests : Scene
         Engine.Run(0.4f);
         Assert.Equal(UIFadeAnimation.AnimState.Out, fade.GetCurrentState());
         Assert.Equal(900f, target.localPosition.y);
+
+        // A fade set to play on start plays the type it names.
+        var auto = (GameObject)Object.Instantiate(fade.gameObject);
+        foreach (var field in new[] { ("auto_FadeOnStart", (object)true), ("auto_FadeAtOnce", true), ("auto_FadeType", UIFadeAnimation.AnimState.In) })
+            typeof(UIFadeAnimation).GetField(field.Item1, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(auto.GetComponent<UIFadeAnimation>(), field.Item2);
+        Engine.Frame();
+        Assert.Equal(UIFadeAnimation.AnimState.In, auto.GetComponent<UIFadeAnimation>().GetCurrentState());
     }
 
     [Fact]

@@ -54,14 +54,24 @@ public class FriendsTests : Scene, IDisposable
 
     static string Text(GameObject root, string path) { return root.transform.Find(path).GetComponent<UILabel>().text; }
 
-    [Fact]
-    public void AnAcceptedInvitationMakesBothFriends()
+    /// <summary>The invitation stays pending through several polls, of the friend list or of the debug panel alone.</summary>
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AnAcceptedInvitationMakesBothFriends(bool debugPanel)
     {
         var friends = (GameObject)Object.Instantiate(Resources.Load("Profabs/Friends"));
         GameObject dialog = friends.transform.Find("MessagePanel/Dialog").gameObject;
+        if (debugPanel)
+        {
+            friends.name = "Friends";
+            Engine.Frame();
+            friends.GetComponent<FriendListController>().enabled = false;
+            Start<NetPanelControoler>();
+        }
         Ask(d => sm.POSTinvite(Bob, "Ann", d));
 
-        Engine.Run(3.5f);
+        Engine.Run(11f);
         Press(friends, "RefreshButton");
         Assert.True(dialog.activeSelf);
         Assert.Equal("Bob inviter your!", Text(dialog, "Contants"));
@@ -70,6 +80,7 @@ public class FriendsTests : Scene, IDisposable
         Engine.Frame();
         Assert.False(dialog.activeSelf);
         Press(friends, "RefreshButton");
+        Assert.False(dialog.activeSelf);
         Assert.Equal("Bob", Text(friends, "List/Cell0/Name"));
         Assert.Equal("", Text(friends, "List/Cell1/Name"));
         Assert.Equal("Ann", (string)JsonMapper.ToObject(Ask(d => sm.GetFriendList(Bob, d))[1])[0]["nickname"]);

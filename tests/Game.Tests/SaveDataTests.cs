@@ -176,6 +176,7 @@ public class SaveDataTests : Scene
         var prayer = new PrayModel { bombID = 2, startTime = new DateTime(2026, 1, 3), prayDic = new Dictionary<string, FacebookPlayer>() };
         prayer.prayDic["fb7"] = new FacebookPlayer { id = "fb7", name = "Ann", picUrl = "http://127.0.0.1/a.png" };
         db.UpdataPrays(prayer);
+        db.UpdataPrays(new PrayModel { bombID = 3, startTime = new DateTime(2026, 1, 4), prayDic = new Dictionary<string, FacebookPlayer>() });
         db.CloseDB();
         Restart();
 
@@ -195,6 +196,7 @@ public class SaveDataTests : Scene
         PrayModel saved = prays.Find(p => p.bombID == 2);
         Assert.Equal("Ann", saved.prayDic["fb7"].name);
         Assert.Equal(7200, saved.costTotalTime);
+        Assert.Equal(10800, prays.Find(p => p.bombID == 3).costTotalTime);
         Assert.Equal(3, prays.Count);
         db.CloseDB();
         Assert.False(SigError());
@@ -222,6 +224,9 @@ public class SaveDataTests : Scene
     public void ALayoutChangeKeepsTheOldRowsButNotAChangedOne(bool changed)
     {
         TempleData.Instance.AddResource(StoreType.Coin, 25, true);
+        DataBaseManager.instance.OpenDB();
+        DataBaseManager.instance.InsertOrder("1", "it's paid", "order1", "gems_100");
+        DataBaseManager.instance.CloseDB();
         Restart();
         if (changed) Outside("update playerResourcesTabel set resourceValue = @0 where resourceName = @1", 999, "Coin");
         string resources = Path.Combine(dataDir, "app", "Resources");
@@ -233,8 +238,10 @@ public class SaveDataTests : Scene
             File.Copy(file, to);
         }
         string config = Path.Combine(resources, "dataTableconfig.json");
-        string value = "{\"key\": \"resourceValue\", \"value\": \"INTEGER\"}, ";
-        File.WriteAllText(config, File.ReadAllText(config).Replace(value, value + "{\"key\": \"bonus\", \"value\": \"INTEGER\"}, "));
+        string text = File.ReadAllText(config);
+        foreach (string value in new[] { "{\"key\": \"resourceValue\", \"value\": \"INTEGER\"}, ", "{\"key\": \"createdTime\", \"value\": \"string\"}, " })
+            text = text.Replace(value, value + "{\"key\": \"bonus\", \"value\": \"INTEGER\"}, ");
+        File.WriteAllText(config, text);
         string dataPath = Application.dataPath;
         Application.dataPath = Path.Combine(dataDir, "app");
         try
@@ -243,6 +250,7 @@ public class SaveDataTests : Scene
             Assert.Equal(changed, SigError());
             Assert.Equal(0L, Outside("select bonus from playerResourcesTabel where resourceName = @0", "Coin"));
             if (!changed) Assert.Equal(25, TempleData.Instance.GetCoins());
+            Assert.Equal("it's paid", Outside("select receipt_data from ValidatingReceiptsTable where idx = @0", "1"));
         }
         finally { Application.dataPath = dataPath; }
     }

@@ -11,6 +11,7 @@ using Xunit;
 public abstract class Scene : IDisposable
 {
     protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+    readonly System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
 
     protected Scene()
     {
@@ -74,6 +75,7 @@ public abstract class Scene : IDisposable
     public void Dispose()
     {
         Engine.Reset();
+        System.Globalization.CultureInfo.CurrentCulture = culture;
         if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
     }
 }

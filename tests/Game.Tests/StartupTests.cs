@@ -188,6 +188,17 @@ public class StartupTests : Scene
         Assert.Null(loaded[2]);
         Assert.Equal(new[] { 0f, 0.99f, 0.99f, 1f }, progress);
         Assert.Equal("CutSceneAtlas", loaded[0].Load("CutSceneAtlas", typeof(UIAtlas)).name);
+
+        // An object from a bundle that fails to load comes back null, and the caller still hears.
+        loader.assetBundleAndVersionDic.Add("Missing_Android.assetbundle", new[] { "file://" + bundle + ".gone", "1" });
+        var objects = new List<UnityEngine.Object>();
+        loader.LoadObjectAsyncFromCache("CutSceneAtlas", "Panel", objects.Add, null);
+        loader.LoadObjectAsyncFromCache("Missing", "Panel", objects.Add, null);
+        loader.LoadObjectAsync("Missing", "Panel", objects.Add, null);
+        Engine.Run(0.2f);
+        Assert.Equal(3, objects.Count);
+        Assert.Equal("Panel", objects[0].name);
+        Assert.True(objects[1] == null && objects[2] == null);
     }
 
     [Theory]

@@ -98,6 +98,8 @@ public class StoreTests : Scene, IDisposable
     [Fact]
     public void GemsBoughtWithMoneyAreCreditedWithTheFirstPurchaseBonusOnceAndInAReopenedStore()
     {
+        // On a device whose culture writes prices otherwise, the store's "$4.99" is still bought.
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
         OpenGemStore();
         Assert.Equal("$4.99", Find("GemPage").GetComponent<StoreTabMgr>().csItemMgrs[1].label_CostNum.text);
 
@@ -116,6 +118,24 @@ public class StoreTests : Scene, IDisposable
         Engine.Run(0.3f);
         Assert.Equal(660 + 330, TempleData.Instance.GetGems());
         Assert.Equal(990, TempleData.Instance.GetCostGems());
+
+        // Closed before the server confirms, the store still credits the gems and reports the sale.
+        StoreManager.Instance.PurchaseItem(7);
+        Engine.Frame();
+        StoreManager.Instance.OnCloseButtonClick();
+        Assert.Contains("[Kontagent] revenue 499", Console(() => Engine.Run(0.3f)));
+        Assert.Equal(990 + 330, TempleData.Instance.GetGems());
+    }
+
+    [Fact]
+    public void WithoutTheProductListTheGemTabShowsItsErrorAfterTheWait()
+    {
+        StartServer("2");
+        ServerManager.getIAPConfUrl = "http://127.0.0.1:1/iapconf";
+        OpenStore(StoreDialogMgr.StoreTabEnum.Gem);
+        Assert.True(Shown("priceLoading") && !Shown("gemErrorLabel"));
+        Engine.Run(10f);
+        Assert.True(Shown("gemErrorLabel") && !Shown("priceLoading"));
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -28,6 +29,14 @@ public class TablesTests : Scene
         SkillAndResourceTable skills = Table<SkillAndResourceTable>(ConfigType.SkillAndResourceTable);
         Assert.Equal("skill_build", skills.GetSkillAndResourceByCmdType(3).spriteName);
         Assert.Null(skills.GetSkillAndResourceByCmdType(7));
+
+        // A bad line between two tips takes no id, so every random pick finds a tip.
+        WithTables(tables => File.WriteAllText(Path.Combine(tables, "TipsTable.txt"), "id\tcontent\n1\tA\n\n2\tB\n"), () =>
+        {
+            var tips = new TipsTable();
+            tips.LoadTable();
+            for (int i = 0; i < 20; i++) Assert.Contains(tips.GetRandomTips(), new[] { "A", "B" });
+        });
     }
 
     [Fact]
@@ -112,9 +121,12 @@ public class TablesTests : Scene
     [Fact]
     public void StoreItemsByTabDrawKeysAndCosts()
     {
+        // A device whose culture writes 4,99 reads the table's 4.99 all the same.
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
         StoreItemListTable store = Table<StoreItemListTable>(ConfigType.StoreItemListTable);
         Assert.Equal(new[] { 6, 7, 8 }, store.GetTabItems(3).Select(i => i.positionID));
         StoreItem gems = store.GetStoreItemByIAPID("gems_330");
+        Assert.Equal(4.99f, gems.costNum);
         Assert.True(gems.isFirstIAPBonus);
         Assert.Equal(330, gems.FirstIAPBonus);
         Assert.Equal("330 Gems", TextLocalization.GetText(gems.itemName));
@@ -128,20 +140,30 @@ public class TablesTests : Scene
         Assert.Null(costs.GetCostInfo(2002, 2));
     }
 
+    /// <summary>Runs run, from a fresh start, with the game reading a copy of the text tables first changed by change (given the copy's folder).</summary>
+    void WithTables(Action<string> change, Action run)
+    {
+        Engine.Reset();
+        string copy = Path.Combine(dataDir, "data");
+        string tables = Path.Combine(copy, "Resources", "TextTables");
+        Directory.CreateDirectory(tables);
+        foreach (string file in Directory.GetFiles(Path.Combine(Application.dataPath, "Resources", "TextTables")))
+            File.Copy(file, Path.Combine(tables, Path.GetFileName(file)));
+        change(tables);
+        string original = Application.dataPath;
+        Application.dataPath = copy;
+        try { run(); }
+        finally { Application.dataPath = original; }
+    }
+
     [Fact]
     public void ATableChangedByAByteIsRefused()
     {
-        string copy = Path.Combine(dataDir, "data");
-        foreach (string file in Directory.GetFiles(Path.Combine(Application.dataPath, "Resources", "TextTables")))
+        WithTables(tables =>
         {
-            Directory.CreateDirectory(Path.Combine(copy, "Resources", "TextTables"));
-            File.Copy(file, Path.Combine(copy, "Resources", "TextTables", Path.GetFileName(file)));
-        }
-        string drawKeys = Path.Combine(copy, "Resources", "TextTables", "DrawKeyTable.txt");
-        File.WriteAllText(drawKeys, File.ReadAllText(drawKeys).Replace("500", "501"));
-        string original = Application.dataPath;
-        Application.dataPath = copy;
-        try
+            string drawKeys = Path.Combine(tables, "DrawKeyTable.txt");
+            File.WriteAllText(drawKeys, File.ReadAllText(drawKeys).Replace("500", "501"));
+        }, () =>
         {
             new LuckyDrawCostTable().LoadTable();
             Engine.Frame();
@@ -149,7 +171,6 @@ public class TablesTests : Scene
             new DrawKeyTable().LoadTable();
             Engine.Frame();
             Assert.Equal(UserDataUpdater.SigErrorSceneName, Application.loadedLevelName);
-        }
-        finally { Application.dataPath = original; }
+        });
     }
 }

@@ -67,6 +67,9 @@ public class WinScreenTests : Scene
         Assert.True(win.continueObj.activeSelf);
         Assert.Equal(0f, Find(win, "csScrollCtrl/spriteIcon").GetComponent<TweenAlpha>().tweenFactor);
         Assert.False(Find(win, "csScrollCtrl/spriteGot").GetComponent<UISprite>().enabled);
+        // The editor's chest shortcut gives no coins on a device.
+        Input.PressKey(KeyCode.I);
+        Engine.Frame();
         Assert.Equal(coins, TempleData.Instance.GetCoins());
         Assert.False(Find(win, "csTreasuresManager/Treasure0").gameObject.activeSelf);
         Assert.False(Find(win, "csWinAllyUnlockedMgr").gameObject.activeSelf);
