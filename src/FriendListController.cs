@@ -36,7 +36,6 @@ using LitJson;
         }
 
         float lastCheckTime;
-        HashSet<string> invitationIds = new HashSet<string>();
     
         // Update is called once per frame
         void Update () {
@@ -70,11 +69,11 @@ using LitJson;
                 Debug.Log(jd.IsArray+"     "+jd.Count);
 
   
-                // Only entries with result "0" are shown, each id once; anything else is skipped.
+                // Only entries with result "0" are shown; anything else is skipped.
                 for(int i=0;i<jd.Count;++i)
                 {
                     string resultStatus=""+jd[i]["result"];
-                    if(!resultStatus.Equals("0") || !invitationIds.Add(jd[i]["id"]+""))
+                    if(!resultStatus.Equals("0"))
                     {//0表示未处理
                         continue;
                     }

@@ -3,7 +3,6 @@
 /// </summary>
 public class InvitationMessage : Message
 {
-    public string id;
     public string inviter_udid;
     public string invitee_udid;
     public string inviter_nickname;

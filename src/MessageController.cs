@@ -16,6 +16,7 @@ public class MessageController : MonoBehaviour
     public GameObject refuseButton;
 
     private List<Message> messages = new List<Message>();
+    private HashSet<string> messageIds = new HashSet<string>();
     private Message shownMessage;
 
     void Start()
@@ -24,8 +25,16 @@ public class MessageController : MonoBehaviour
         UIEventListener.Get(refuseButton).onClick = OnRefuseClick;
     }
 
+    /// <summary>
+    /// Queues the message, unless one with its id came before (a poll hands the same invitation
+    /// again while it waits on the server).
+    /// </summary>
     public void AddMessage(Message message)
     {
+        if (message.id != null && !messageIds.Add(message.id))
+        {
+            return;
+        }
         messages.Add(message);
     }
 

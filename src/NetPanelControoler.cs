@@ -31,7 +31,6 @@ public class NetPanelControoler : MonoBehaviour {
 	}
 	
 	float lastCheckTime ;
-	System.Collections.Generic.HashSet<string> invitationIds = new System.Collections.Generic.HashSet<string>();
 	// Update is called once per frame
 	void Update () {
 		// Polls for invitations every 5 seconds. A request goes out on each tick whether or not an
@@ -140,14 +139,12 @@ public class NetPanelControoler : MonoBehaviour {
 		if(status == null)
 		{
 			
-			// An invitation still pending on the server comes back on every poll; only a new id is
-			// added to the messages.
+			// Each poll hands every returned invitation to the mailbox, which keeps one message an
+			// id, so one still pending on the server is not added again.
 			JsonData invitations=JsonMapper.ToObject(text);
 			Debug.Log(invitations.IsArray + "     " + invitations.Count); 
 			for(int i=0; i<invitations.Count; i++)
 			{
-				if(!invitationIds.Add(invitations[i]["id"] + ""))
-					continue;
 				InvitationMessage message=new InvitationMessage();
 				message.title="Add your as friend";
 				message.contants=invitations[i]["inviter_nickname"] + " inviter your!";

@@ -54,7 +54,7 @@ public class FriendsTests : Scene, IDisposable
 
     static string Text(GameObject root, string path) { return root.transform.Find(path).GetComponent<UILabel>().text; }
 
-    /// <summary>The invitation stays pending through several polls, of the friend list or of the debug panel alone.</summary>
+    /// <summary>The invitation stays pending through several polls, of the friend list alone or with the debug panel too.</summary>
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -65,8 +65,6 @@ public class FriendsTests : Scene, IDisposable
         if (debugPanel)
         {
             friends.name = "Friends";
-            Engine.Frame();
-            friends.GetComponent<FriendListController>().enabled = false;
             Start<NetPanelControoler>();
         }
         Ask(d => sm.POSTinvite(Bob, "Ann", d));
