@@ -33,16 +33,18 @@ public class LuckyDrawController : MonoBehaviour
     }
 
     /// <summary>
-    /// Pressing Q adds eleven of each key type through the potion table.
+    /// In the editor only, pressing Q adds eleven of each key type through the potion table.
     /// </summary>
     private void Update()
     {
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.Q))
         {
             PotionTable tabelByTabelType = Configurations.Instance.GetTabelByTabelType(ConfigType.PotionTable) as PotionTable;
             tabelByTabelType.AddPotion(0x7d1, 11, true);
             tabelByTabelType.AddPotion(0x7d2, 11, true);
         }
+#endif
     }
 
     public void OnDrawRequest(int costID, int drawID)

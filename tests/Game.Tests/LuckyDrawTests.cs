@@ -103,6 +103,10 @@ public class LuckyDrawTests : Scene
         Assert.True(screen.Find("NotEnough").gameObject.activeSelf);
         Assert.Equal("0", screen.Find("NotEnough/label_Own").GetComponent<UILabel>().text);
         Assert.Equal("20", screen.Find("NotEnough/label_Price").GetComponent<UILabel>().text);
+        // The editor's key shortcut gives no keys on a device.
+        Input.PressKey(KeyCode.Q);
+        Engine.Frame();
+        Assert.Equal(0, Own(2002));
     }
 
     [Theory]
