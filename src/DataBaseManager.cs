@@ -842,23 +842,18 @@ public class DataBaseManager
             DataTableInfo tc = tableConfigDict[tableName];
             createDataTable(tc);
             string[] DTfields = new string[tc.fields.Count];
-            string[] DTfieldsTypes = new string[tc.fields.Count];
+            string[] parameters = new string[tc.fields.Count];
             int index = 0;
             foreach (var item in tc.fields)
             {
                 DTfields[index] = item.key;
-                DTfieldsTypes[index] = item.value;
+                parameters[index] = "@" + index;
                 index++;
             }
 
             var datas = databaseTableDataSet[tableName];
             int count = datas.Count;
             string[] columnValues = new string[tc.fields.Count];
-            string[] parameters = new string[tc.fields.Count];
-            for (int j = 0; j < parameters.Length; ++j)
-            {
-                parameters[j] = "@" + j;
-            }
             for (int i = 0; i < count; i++)
             {
                 // Every column starts as "0", so new fields absent from the old data are filled
